@@ -12,6 +12,12 @@ namespace Infragistics.Controls.Barcodes
 			set;
 		}
 
+		static BarcodeEncodedAlgorithm()
+		{
+			// The code pages beyond UTF and Latin-1 (Shift-JIS, ISO-8859-x, ...) need the provider.
+			System.Text.Encoding.RegisterProvider(System.Text.CodePagesEncodingProvider.Instance);
+		}
+
 		public BarcodeEncodedAlgorithm(XamBarcode barcode)
 		{
 			this.Barcode = barcode;

@@ -2,7 +2,6 @@ using System;
 using System.ComponentModel;
 using System.Windows;
 using System.Windows.Controls.Primitives;
-using Infragistics.Controls.Barcodes.Primitives;
 using Infragistics.Windows;
 using Infragistics.Windows.Licensing;
 
