@@ -365,7 +365,7 @@ namespace Infragistics.Controls.Barcodes
 						{
 							divisor.Append("0");
 						}
-						int start = dividerLen + shift > number.Length ? number.Length : dividerLen + shift;
+						int start = dividerLen + 1;
 						i = int.Parse(number.Substring(0, start), CultureInfoHelper.CultureToUse);
 						rest = number.Substring(start);
 					}

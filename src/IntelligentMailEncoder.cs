@@ -23,7 +23,7 @@ namespace Infragistics.Controls.Barcodes
 			string result = string.Empty;
 			for (int i = 0; i < 65; i++)
 			{
-				bool asc = (((barcodeCharacters[IntelligentMailAlgorithm.AscChаr[i]]) & BarcodeAlgorithm.Pow(2, IntelligentMailAlgorithm.AscPos[i])) > 0);
+				bool asc = (((barcodeCharacters[IntelligentMailAlgorithm.AscChar[i]]) & BarcodeAlgorithm.Pow(2, IntelligentMailAlgorithm.AscPos[i])) > 0);
 				bool dsc = (((barcodeCharacters[IntelligentMailAlgorithm.DscChar[i]]) & BarcodeAlgorithm.Pow(2, IntelligentMailAlgorithm.DscPos[i])) > 0);
 
 				if (asc & dsc)
