@@ -37,6 +37,11 @@ namespace Infragistics.Controls.Barcodes
 		/// </summary>
 		internal const char Fnc1 = (char)202;
 
+		/// <summary>
+		/// The last char of code set A; a char above it needs code set B.
+		/// </summary>
+		internal const char CodeASwitchCharacter = '_';
+
 		public const int MaxNumberEncodedChars = 48;
 
 		/// <summary>

@@ -16,7 +16,7 @@ namespace Infragistics.Controls.Barcodes
 		{
 			if ( type != Code128CodeType.Ucc )
 				return code;
-			return Gs1Helper.VerifyApplicationIdentifier( code, Code128Algorithm.FNC1 );
+			return Gs1Helper.VerifyApplicationIdentifier( code, Code128Algorithm.Fnc1 );
 		}
 
 		/// <summary>
@@ -30,13 +30,13 @@ namespace Infragistics.Controls.Barcodes
 		{
 			string resultString = "";
 
-			// if we get an empty string we just return Start of Buffer character
+			// if we get an empty string we just return the Start B character
 			int codeLength = code.Length;
 			if (codeLength == 0)
 			{
-				resultString += Code128Algorithm.SB;
+				resultString += Code128Algorithm.StartB;
 				if (ucc)
-					resultString += AlgorithmConstants.FNC1;
+					resultString += Code128Algorithm.Fnc1Index;
 				return resultString;
 			}
 
@@ -48,7 +48,7 @@ namespace Infragistics.Controls.Barcodes
 
 			// currentCode represents the current character code
 			// it will be updated within the different process methods
-			char currentCode = Code128Algorithm.SB; // Start of buffer
+			char currentCode = Code128Algorithm.StartB; // Start B
 			int codeIndex = 0;
 
 			if (AreDigitsNext(code, codeIndex, 2))
@@ -59,7 +59,7 @@ namespace Infragistics.Controls.Barcodes
 				resultString += currentCode;
 
 				if (ucc)
-					resultString += (char)(AlgorithmConstants.FNC1);
+					resultString += (char)(Code128Algorithm.Fnc1Index);
 
 				ConvertDigitsForSetC(code, ref resultString, ref codeIndex, 2);
 			}
@@ -71,7 +71,7 @@ namespace Infragistics.Controls.Barcodes
 				resultString += currentCode;
 
 				if (ucc)
-					resultString += (char)(AlgorithmConstants.FNC1);
+					resultString += (char)(Code128Algorithm.Fnc1Index);
 
 				resultString += Code128Algorithm.ConvertToAscii(c, currentCode);
 				codeIndex++;
@@ -81,10 +81,10 @@ namespace Infragistics.Controls.Barcodes
 				// Use table B (Shift B)
 				resultString += Code128Algorithm.StartB;
 
-				if (ucc || (c == Code128Algorithm.FNC1))
-					resultString += (char)(AlgorithmConstants.FNC1);
+				if (ucc || (c == Code128Algorithm.Fnc1))
+					resultString += (char)(Code128Algorithm.Fnc1Index);
 
-				if (c != Code128Algorithm.FNC1)
+				if (c != Code128Algorithm.Fnc1)
 					resultString += Code128Algorithm.ConvertToAscii(c, currentCode);
 				codeIndex++;
 			}
@@ -113,7 +113,7 @@ namespace Infragistics.Controls.Barcodes
 		{
 			System.Text.StringBuilder sb = new System.Text.StringBuilder();
 
-			string PaddingStr = Code128Algorithm.FNC1.ToString();
+			string PaddingStr = Code128Algorithm.Fnc1.ToString();
 
 			while (true)
 			{
@@ -163,7 +163,7 @@ namespace Infragistics.Controls.Barcodes
 				else
 				{
 					// Variable fieldLength. Find separator.
-					int separatorPos = code.IndexOf(Code128Algorithm.FNC1);
+					int separatorPos = code.IndexOf(Code128Algorithm.Fnc1);
 					if (separatorPos < 0)
 						break;
 
@@ -214,22 +214,22 @@ namespace Infragistics.Controls.Barcodes
 			{
 				// get the next character
 				c = code[index++];
-				if (c == Code128Algorithm.FNC1)
+				if (c == Code128Algorithm.Fnc1)
 				{
-					res += AlgorithmConstants.FNC1;
+					res += Code128Algorithm.Fnc1Index;
 					return;
 				}
 				else if (c < 32)
 				{
 					// change the current code to A
 					currentCode = Code128Algorithm.StartA;
-					res += AlgorithmConstants.CodeA;
+					res += Code128Algorithm.CodeBCtoA;
 				}
 				else
 				{
 					// change the current code to B
 					currentCode = Code128Algorithm.StartB;
-					res += AlgorithmConstants.CodeB; // Code B
+					res += Code128Algorithm.CodeACtoB; // Code B
 				}
 
 				res += Code128Algorithm.ConvertToAscii(c, currentCode);
@@ -249,7 +249,7 @@ namespace Infragistics.Controls.Barcodes
 			if (AreDigitsNext(code, index, 4))
 			{
 				currentCode = Code128Algorithm.StartC;
-				res += AlgorithmConstants.CodeC;
+				res += Code128Algorithm.CodeABtoC;
 
 				// get 4 digits and pack them
 				ConvertDigitsForSetC(code, ref res, ref index, 4);
@@ -258,16 +258,16 @@ namespace Infragistics.Controls.Barcodes
 			{
 				// get the next character
 				c = code[index++];
-				if (c == Code128Algorithm.FNC1)
+				if (c == Code128Algorithm.Fnc1)
 				{
-					res += AlgorithmConstants.FNC1;
+					res += Code128Algorithm.Fnc1Index;
 					return;
 				}
 				else if (c < 32)
 				{
 					// change the current code to A
 					currentCode = Code128Algorithm.StartA;
-					res += AlgorithmConstants.CodeA;
+					res += Code128Algorithm.CodeBCtoA;
 				}
 
 				res += Code128Algorithm.ConvertToAscii(c, currentCode);
@@ -287,7 +287,7 @@ namespace Infragistics.Controls.Barcodes
 			if (AreDigitsNext(code, index, 4))
 			{
 				currentCode = Code128Algorithm.StartC;
-				res += AlgorithmConstants.CodeC;
+				res += Code128Algorithm.CodeABtoC;
 
 				// get 4 digits and pack them
 				ConvertDigitsForSetC(code, ref res, ref index, 4);
@@ -296,16 +296,16 @@ namespace Infragistics.Controls.Barcodes
 			{
 				// get the next character
 				c = code[index++];
-				if (c == Code128Algorithm.FNC1)
+				if (c == Code128Algorithm.Fnc1)
 				{
-					res += AlgorithmConstants.FNC1;
+					res += Code128Algorithm.Fnc1Index;
 					return;
 				}
 				else if (c > Code128Algorithm.CodeASwitchCharacter)
 				{
 					// change the current code to B
 					currentCode = Code128Algorithm.StartB;
-					res += AlgorithmConstants.CodeB;
+					res += Code128Algorithm.CodeACtoB;
 				}
 
 				res += Code128Algorithm.ConvertToAscii(c, currentCode);
@@ -340,7 +340,7 @@ namespace Infragistics.Controls.Barcodes
 			for (int i = 0; i < code.Length; i++)
 			{
 				curChar = code[i];
-				if (curChar > 127 && curChar != Code128Algorithm.FNC1)
+				if (curChar > 127 && curChar != Code128Algorithm.Fnc1)
 					return false;
 			}
 			return true;
@@ -361,10 +361,10 @@ namespace Infragistics.Controls.Barcodes
 
 			while (digitsNum > 0)
 			{
-				if (code[textIndex] == Code128Algorithm.FNC1)
+				if (code[textIndex] == Code128Algorithm.Fnc1)
 				{
 					// Wildcard character, just append and accept it
-					res.Append(AlgorithmConstants.FNC1);
+					res.Append(Code128Algorithm.Fnc1Index);
 					textIndex++;
 				}
 				else
@@ -398,7 +398,7 @@ namespace Infragistics.Controls.Barcodes
 
 			while (codeIndex < codeLength && digitsNum > 0)
 			{
-				if (code[codeIndex] == Code128Algorithm.FNC1)
+				if (code[codeIndex] == Code128Algorithm.Fnc1)
 				{
 					// Always move forward. We do not need counter
 					// because the value is fixed by the specification.

@@ -18,7 +18,7 @@ namespace Infragistics.Controls.Barcodes
 
         static XamCode128Barcode()
         {
-            ShowTextProperty = DependencyProperty.Register("ShowText", typeof(bool), typeof(XamCode128Barcode), new PropertyMetadata(true));
+            ShowTextProperty = DependencyProperty.Register("ShowText", typeof(bool), typeof(XamCode128Barcode), new PropertyMetadata(true, OnShowTextChanged));
             CodeTypeProperty = DependencyProperty.Register("CodeType", typeof(Code128CodeType), typeof(XamCode128Barcode), new PropertyMetadata(Code128CodeType.Standard, OnCodeTypeChanged));
 
             XDimensionProperty.OverrideMetadata(typeof(XamCode128Barcode), new PropertyMetadata(1.016, OnXDimensionChanged));
