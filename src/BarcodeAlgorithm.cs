@@ -80,7 +80,7 @@ namespace Infragistics.Controls.Barcodes
 			CodePageByEci[22] = 1251;
 			CodePageByEci[23] = 1252;
 			CodePageByEci[24] = 1256;
-			CodePageByEci[25] = 1200;
+			CodePageByEci[25] = 1201;
 			CodePageByEci[26] = 65001;
 			CodePageByEci[27] = 20127;
 			CodePageByEci[28] = 950;
@@ -107,7 +107,7 @@ namespace Infragistics.Controls.Barcodes
 			EncodingNameByEci[22] = "windows-1251";
 			EncodingNameByEci[23] = "windows-1252";
 			EncodingNameByEci[24] = "windows-1256";
-			EncodingNameByEci[25] = "ISO-10646-UCS-2";
+			EncodingNameByEci[25] = "utf-16BE";
 			EncodingNameByEci[26] = "UTF-8";
 			EncodingNameByEci[27] = "ISO646-US";
 			EncodingNameByEci[28] = "Big5";

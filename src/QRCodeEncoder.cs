@@ -61,8 +61,8 @@ namespace Infragistics.Controls.Barcodes
         {
             this.SetProperties();
 
-            string data = base.Barcode.Data;
-            SizeVersion sizeVersion = base.Barcode.SizeVersion;
+            string data = this.Barcode.Data;
+            SizeVersion sizeVersion = this.Barcode.SizeVersion;
             QRCodeErrorCorrectionLevel level = this.Barcode.ErrorCorrectionLevel;
             
 
@@ -82,7 +82,7 @@ namespace Infragistics.Controls.Barcodes
 
             #region Check FNC1 mode
 
-            Fnc1Mode mode = base.Barcode.Fnc1Mode;
+            Fnc1Mode mode = this.Barcode.Fnc1Mode;
             preHeaderData.Append(SetFnc1Mode(mode, Barcode.ApplicationIndicator));
 
             if (mode == Fnc1Mode.Gs1 || mode == Fnc1Mode.Industry)
@@ -653,7 +653,7 @@ namespace Infragistics.Controls.Barcodes
 
         private static byte CalculateMask(string dataBitsString, int modulesNumberPerSide, int level, int version)
         {
-            const int maskPatternsNumber = 7;
+            const int maskPatternsNumber = QRMask.MaxMaskIndex + 1;
             int minPenaltyScore = int.MaxValue;
             byte optimalMask = 0;
             for (byte i = 0; i < maskPatternsNumber; i++)
@@ -863,7 +863,7 @@ namespace Infragistics.Controls.Barcodes
             StringBuilder builder = new StringBuilder();
             for (int i = 0; i < data.Length; i++)
             {
-                char c = data[i];
+                char c = this.Fnc1Positions.Contains(i + currentIndex) ? fnc1 : data[i];
                 if (c.Equals(fnc1) && !this.Fnc1Positions.Contains(i + currentIndex))
                 {
                     builder.Append(c);

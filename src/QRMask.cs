@@ -91,7 +91,7 @@ namespace Infragistics.Controls.Barcodes
                     }
                 }
             }
-            var modulesCount = 2 * matrix.Length;
+            var modulesCount = matrix.Length * matrix.Length;
             var fractionPart = (double)ones / modulesCount;
 
             return (int)Math.Floor(Math.Abs((int)(fractionPart * 100 - 50) / 5d)) * N4;
