@@ -297,7 +297,7 @@ namespace Infragistics.Controls.Barcodes
 				//Code set E
 				 codeSetsData[170] = new int[] { 149, 69, 48}; codeSetsData[171] = new int[] { 150, 69, 49}; codeSetsData[172] = new int[] { 151, 69, 50}; codeSetsData[173] = new int[] { 152, 69, 51}; codeSetsData[174] = new int[] { 153, 69, 52}; codeSetsData[175] = new int[] { 154, 69, 53}; codeSetsData[176] = new int[] { 155, 69, 54}; codeSetsData[177] = new int[] { 156, 69, 55}; codeSetsData[178] = new int[] { 157, 69, 56}; codeSetsData[179] = new int[] { 158, 69, 57}; 
 
-				 codeSetsData[180] = new int[] { 159, 69, 36}; codeSetsData[181] = new int[] { 160, 69, 37}; codeSetsData[182] = new int[] { 161, 68, 37}; codeSetsData[183] = new int[] { 162, 69, 38}; codeSetsData[184] = new int[] { 163, 69, 39}; codeSetsData[185] = new int[] { 164, 69, 40}; codeSetsData[186] = new int[] { 165, 69, 41}; codeSetsData[187] = new int[] { 166, 68, 42}; codeSetsData[188] = new int[] { 167, 69, 43}; codeSetsData[189] = new int[] { 168, 68, 38}; codeSetsData[190] = new int[] { 169, 69, 44}; codeSetsData[191] = new int[] { 170, 67, 37}; codeSetsData[192] = new int[] { 171, 68, 39}; codeSetsData[193] = new int[] { 172, 67, 38}; codeSetsData[194] = new int[] { 173, 69, 45}; codeSetsData[195] = new int[] { 174, 69, 46}; codeSetsData[196] = new int[] { 175, 68, 40}; codeSetsData[197] = new int[] { 176, 68, 41}; codeSetsData[198] = new int[] { 177, 67, 39}; codeSetsData[199] = new int[] { 178, 67, 40}; codeSetsData[200] = new int[] { 179, 67, 41}; codeSetsData[201] = new int[] { 180, 68, 42}; codeSetsData[202] = new int[] { 181, 67, 42}; codeSetsData[203] = new int[] { 182, 69, 47}; codeSetsData[204] = new int[] { 183, 68, 43}; codeSetsData[205] = new int[] { 184, 68, 44}; codeSetsData[206] = new int[] { 185, 67, 43}; codeSetsData[207] = new int[] { 186, 67, 44}; codeSetsData[208] = new int[] { 187, 68, 45}; codeSetsData[209] = new int[] { 188, 67, 45}; codeSetsData[210] = new int[] { 189, 67, 46}; codeSetsData[211] = new int[] { 190, 67, 47}; codeSetsData[212] = new int[] { 191, 68, 46};
+				 codeSetsData[180] = new int[] { 159, 69, 36}; codeSetsData[181] = new int[] { 160, 69, 37}; codeSetsData[182] = new int[] { 161, 68, 37}; codeSetsData[183] = new int[] { 162, 69, 38}; codeSetsData[184] = new int[] { 163, 69, 39}; codeSetsData[185] = new int[] { 164, 69, 40}; codeSetsData[186] = new int[] { 165, 69, 41}; codeSetsData[187] = new int[] { 166, 69, 42}; codeSetsData[188] = new int[] { 167, 69, 43}; codeSetsData[189] = new int[] { 168, 68, 38}; codeSetsData[190] = new int[] { 169, 69, 44}; codeSetsData[191] = new int[] { 170, 67, 37}; codeSetsData[192] = new int[] { 171, 68, 39}; codeSetsData[193] = new int[] { 172, 67, 38}; codeSetsData[194] = new int[] { 173, 69, 45}; codeSetsData[195] = new int[] { 174, 69, 46}; codeSetsData[196] = new int[] { 175, 68, 40}; codeSetsData[197] = new int[] { 176, 68, 41}; codeSetsData[198] = new int[] { 177, 67, 39}; codeSetsData[199] = new int[] { 178, 67, 40}; codeSetsData[200] = new int[] { 179, 67, 41}; codeSetsData[201] = new int[] { 180, 68, 42}; codeSetsData[202] = new int[] { 181, 67, 42}; codeSetsData[203] = new int[] { 182, 69, 47}; codeSetsData[204] = new int[] { 183, 68, 43}; codeSetsData[205] = new int[] { 184, 68, 44}; codeSetsData[206] = new int[] { 185, 67, 43}; codeSetsData[207] = new int[] { 186, 67, 44}; codeSetsData[208] = new int[] { 187, 68, 45}; codeSetsData[209] = new int[] { 188, 67, 45}; codeSetsData[210] = new int[] { 189, 67, 46}; codeSetsData[211] = new int[] { 190, 67, 47}; codeSetsData[212] = new int[] { 191, 68, 46};
 
 				tempData = new int[3]; tempData[0] = 192; tempData[1] = 67; codeSetsData[213] = tempData;
 
@@ -312,7 +312,7 @@ namespace Infragistics.Controls.Barcodes
 				codeSetsData[260] = new int[] { 239, 68, 15}; codeSetsData[261] = new int[] { 240, 68, 16}; codeSetsData[262] = new int[] { 241, 68, 17}; codeSetsData[263] = new int[] { 242, 68, 18}; codeSetsData[264] = new int[] { 243, 68, 19}; codeSetsData[265] = new int[] { 244, 68, 20}; codeSetsData[266] = new int[] { 245, 68, 21}; codeSetsData[267] = new int[] { 246, 68, 22}; codeSetsData[268] = new int[] { 247, 68, 23}; codeSetsData[269] = new int[] { 248, 68, 24}; codeSetsData[270] = new int[] { 249, 68, 25}; codeSetsData[271] = new int[] { 250, 68, 26};
 				
 				//Code sets D and C
-				codeSetsData[272] = new int[] { 251, 68, 32}; codeSetsData[273] = new int[] { 252, 67, 33}; 
+				codeSetsData[272] = new int[] { 251, 68, 32}; codeSetsData[273] = new int[] { 252, 68, 33}; 
 
 				//Code set D
 				codeSetsData[274] = new int[] { 253, 68, 34}; 
@@ -809,6 +809,9 @@ namespace Infragistics.Controls.Barcodes
 						EncodeOneCharInCDE(data, buffer, ref bi, ref start, currentSet, ref alreadyEncoded);
                }
             }
+			// PAD is a data character in code sets C, D and E: latch back to A before padding
+			if (currentSet > CodeSet.B && bi < CodewordsNumber)
+				buffer[bi++] = LatchCDEtoA;
 			for (int rem = bi; rem < CodewordsNumber; ++rem)
 			{
 				buffer[bi++] = PadAB;
@@ -1132,7 +1135,7 @@ namespace Infragistics.Controls.Barcodes
         /// </summary>
         private static int CharSet(int c, CodeSet cs)
         {
-            for (int i = c - 1; i < codeSetsData.GetLength(0); i++)
+            for (int i = Math.Max(c - 1, 0); i < codeSetsData.GetLength(0); i++)
             {
                 if (codeSetsData[i][0] == c && codeSetsData[i][1] == (ushort)cs)
                 {
@@ -1177,8 +1180,8 @@ namespace Infragistics.Controls.Barcodes
 				idx++;
 			}
 
-			int eccStart = (level == MaxiCodeErrorCorrectionLevel.Mode4) ? 42 : 34;
-			int eccLen = (level == MaxiCodeErrorCorrectionLevel.Mode4) ? 20 : 28;
+			int eccStart = (level == MaxiCodeErrorCorrectionLevel.Standard) ? 42 : 34;
+			int eccLen = (level == MaxiCodeErrorCorrectionLevel.Standard) ? 20 : 28;
 
 			reedSolomon.CalculateReedSolomonCheckwords(eccA, eccStart, eccLen);
 			reedSolomon.CalculateReedSolomonCheckwords(eccB, eccStart, eccLen);
