@@ -547,7 +547,7 @@ namespace Infragistics.Controls.Barcodes
 
             encode.BitIndex += 1;
 
-            encode.Mode = DoLinMethods(encode.Data, ref encode.DataIndex, ref encode.BitField, ref encode.BitIndex);
+            encode.Mode = DoLinMethods(code.Substring(0, code.Length - 1), ref encode.DataIndex, ref encode.BitField, ref encode.BitIndex);
 
             while (encode.Mode != Gs1DataBarAlgorithmMode.Fini && !errorOccurred)
             {
@@ -971,7 +971,7 @@ namespace Infragistics.Controls.Barcodes
 
             if (code.Length >= 16 && code.StartsWith("01", StringComparison.CurrentCultureIgnoreCase))
             {
-                long restValue = long.Parse((AIrest == string.Empty) ? "0" : AIrest, CultureInfoHelper.CultureToUse);
+                long restValue = long.TryParse((AIrest == string.Empty) ? "0" : AIrest, CultureInfoHelper.CultureToUse, out long parsedRest) ? parsedRest : long.MaxValue;
 
                 #region AI ~(01) 0(9) 0(3) 0~3(.)
                 if (code[2] == '9' && code.Length == 26 && code[16] == '3' && code[17] == '1' &&

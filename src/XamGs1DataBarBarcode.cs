@@ -483,7 +483,7 @@ namespace Infragistics.Controls.Barcodes
 
             pos = this.BarcodeGrid.ColumnsDefinition.Count;
             this.AddBarsColumns(Gs1DataBarAlgorithm.FinderPattern);
-            this.FillBars(Gs1DataBarAlgorithm.FinderPattern, dataPattern.Length % 2 == 0 ? true : false, 0, 1, pos);
+            this.FillBars(Gs1DataBarAlgorithm.FinderPattern, dataPattern.Length % 2 != 0 ? true : false, 0, 1, pos);
         }
 
         /// <summary>
@@ -527,9 +527,9 @@ namespace Infragistics.Controls.Barcodes
 
                 case GS1CodeType.StackedOmnidirectional:
                     {
-                        byte[] fixedFinderPattern = new byte[this.BarcodeGrid.ColumnsDefinition.Count - 2];
+                        byte[] fixedFinderPattern = new byte[this.BarcodeGrid.ColumnsDefinition.Count - 9];
                         fixedFinderPattern[0] = 5;
-                        for (int i = 1; i < this.BarcodeGrid.ColumnsDefinition.Count - 2; i++)
+                        for (int i = 1; i < this.BarcodeGrid.ColumnsDefinition.Count - 9; i++)
                         {
                             fixedFinderPattern[i] = 1;
                         }
@@ -560,7 +560,7 @@ namespace Infragistics.Controls.Barcodes
                 i++;
             }
 
-            if (isFirstBarWhite && i % 2 == 1 || isFirstBarWhite && i % 2 == 0)
+            if (isFirstBarWhite && i % 2 == 1 || !isFirstBarWhite && i % 2 == 0)
             {
                 separatorPattern[0] = 4;
                 separatorPattern[1] = (byte)(finderPatternLength - 4);
@@ -572,10 +572,10 @@ namespace Infragistics.Controls.Barcodes
                 insertPos = 1;
             }
 
-            while (i < pattern.Length && insertPos < pattern.Length)
+            while (i < pattern.Length && insertPos < separatorPattern.Length)
             {
                 separatorPattern[insertPos] = pattern[i];
-                if ((i + 3 < pattern.Length) && pattern[i] + pattern[i + 1] + pattern[i + 2] == 13)
+                if (i == (isFirstBarWhite ? 8 : 10))
                 {
                     if (insertPos % 2 == 1)
                     {
