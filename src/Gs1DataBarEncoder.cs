@@ -71,14 +71,14 @@ namespace Infragistics.Controls.Barcodes
             int subtotal = 0;        // Sum of all symbol characters
             int weight = 0;
 
-            if ((chkData = Check2dData(code)) != 0)
+            if ((chkData = Check2dData(code)) >= 0)
             {
                 String errorMsg = (SR.GetString("InvalidCharacter").Replace("{0}", code[chkData].ToString()).Replace("{1}", "all ASCII characters."));
                 ArgumentException argumentException = new ArgumentException(errorMsg);
                 throw argumentException;
             }
 
-            if ((chkData = IsSymbolSepatator(code)) != 0)
+            if ((chkData = IsSymbolSepatator(code)) >= 0)
             {
                 String errorMsg = (SR.GetString("InvalidCharacter").Replace("{0}", code[chkData].ToString()).Replace("{1}", "all ASCII characters."));
                 ArgumentException argumentException = new ArgumentException(errorMsg);
@@ -522,7 +522,7 @@ namespace Infragistics.Controls.Barcodes
                     return i;
                 }
             }
-            return 0;
+            return -1;
         }
 
         /// <summary>
@@ -1194,7 +1194,7 @@ namespace Infragistics.Controls.Barcodes
                     return loop;
                 }
             }
-            return 0;
+            return -1;
         }
     }
     #endregion

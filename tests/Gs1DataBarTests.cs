@@ -49,9 +49,11 @@ namespace Barcodes.Tests
             Assert.Equal(expected, Widths(new Gs1DataBarEncoder().EncodeRssExtended(data)));
         }
 
-        // A character outside the GS1 set, and data beyond the 252 bits of the largest symbol.
+        // A character outside the GS1 set (also the first), a symbol separator, and data beyond the 252 bits of the largest symbol.
         [Theory]
         [InlineData("0198898765432106$", "$")]
+        [InlineData("$10ABC", "$")]
+        [InlineData("^10ABC", "^")]
         [InlineData("21abcdefghijklmnopqrstuvwxyzabcdefghijkl", "")]
         public void Expanded_RefusesDataItCannotEncode(string data, string shown)
         {
