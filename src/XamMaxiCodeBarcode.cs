@@ -23,10 +23,10 @@ namespace Infragistics.Controls.Barcodes
         #region Constructor
         static XamMaxiCodeBarcode()
         {
-            ModeProperty = DependencyProperty.Register("Mode", typeof(ModeIndicator), typeof(XamMaxiCodeBarcode), new PropertyMetadata(ModeIndicator.Mode4, OnModeChanged));
-            PostalCodeProperty = DependencyProperty.Register("PostalCode", typeof(string), typeof(XamMaxiCodeBarcode), new PropertyMetadata(string.Empty, OnPostalCodeChanged));
-            CountryProperty = DependencyProperty.Register("Country", typeof(int), typeof(XamMaxiCodeBarcode), new PropertyMetadata(0, OnCountryChanged));
-            ServiceClassProperty = DependencyProperty.Register("ServiceClass", typeof(int), typeof(XamMaxiCodeBarcode), new PropertyMetadata(0, OnServiceClassChanged));
+            ModeProperty = DependencyProperty.Register("Mode", typeof(ModeIndicator), typeof(XamMaxiCodeBarcode), new PropertyMetadata(ModeIndicator.Mode4, OnSymbolPropertyChanged));
+            PostalCodeProperty = DependencyProperty.Register("PostalCode", typeof(string), typeof(XamMaxiCodeBarcode), new PropertyMetadata(string.Empty, OnSymbolPropertyChanged));
+            CountryProperty = DependencyProperty.Register("Country", typeof(int), typeof(XamMaxiCodeBarcode), new PropertyMetadata(0, OnSymbolPropertyChanged));
+            ServiceClassProperty = DependencyProperty.Register("ServiceClass", typeof(int), typeof(XamMaxiCodeBarcode), new PropertyMetadata(0, OnSymbolPropertyChanged));
         }
 
         /// <summary>
@@ -149,11 +149,6 @@ namespace Infragistics.Controls.Barcodes
         /// Identifies the <see cref="Mode"/> dependency property.
         /// </summary>
         public static readonly DependencyProperty ModeProperty;
-        private static void OnModeChanged(DependencyObject d, DependencyPropertyChangedEventArgs e)
-        {
-            XamMaxiCodeBarcode control = (XamMaxiCodeBarcode)d;
-            control.View.ScheduleArrange();
-        }
         #endregion //Mode
 
         #region PostalCode
@@ -169,11 +164,6 @@ namespace Infragistics.Controls.Barcodes
         /// Identifies the <see cref="PostalCode"/> dependency property.
         /// </summary>
         public static readonly DependencyProperty PostalCodeProperty;
-        private static void OnPostalCodeChanged(DependencyObject d, DependencyPropertyChangedEventArgs e)
-        {
-            XamMaxiCodeBarcode control = (XamMaxiCodeBarcode)d;
-            control.View.ScheduleArrange();
-        }
         #endregion //PostalCode
 
         #region Country
@@ -189,11 +179,6 @@ namespace Infragistics.Controls.Barcodes
         /// Identifies the <see cref="Country"/> dependency property.
         /// </summary>
         public static readonly DependencyProperty CountryProperty;
-        private static void OnCountryChanged(DependencyObject d, DependencyPropertyChangedEventArgs e)
-        {
-            XamMaxiCodeBarcode control = (XamMaxiCodeBarcode)d;
-            control.View.ScheduleArrange();
-        }
         #endregion //Country
 
         #region ServiceClass
@@ -209,11 +194,6 @@ namespace Infragistics.Controls.Barcodes
         /// Identifies the <see cref="ServiceClass"/> dependency property.
         /// </summary>
         public static readonly DependencyProperty ServiceClassProperty;
-        private static void OnServiceClassChanged(DependencyObject d, DependencyPropertyChangedEventArgs e)
-        {
-            XamMaxiCodeBarcode control = (XamMaxiCodeBarcode)d;
-            control.View.ScheduleArrange();
-        }
         #endregion //ServiceClass
         #endregion //Public
 
@@ -229,6 +209,13 @@ namespace Infragistics.Controls.Barcodes
         #region Methods
 
         #region Private
+        // Mode, PostalCode, Country and ServiceClass all change the symbol: arrange it again.
+        private static void OnSymbolPropertyChanged(DependencyObject d, DependencyPropertyChangedEventArgs e)
+        {
+            XamMaxiCodeBarcode control = (XamMaxiCodeBarcode)d;
+            control.View.ScheduleArrange();
+        }
+
         /// <summary>
         /// Returns the SR key of the error of the first of the postal code, country and service class that is invalid
         /// for the mode, or null.
