@@ -67,6 +67,7 @@ namespace Infragistics.Controls.Barcodes
                 new int[] { +1, -1, +2, -2, +3, -4, +4, -5, +5, -6, +6}
             };
 
+            errorOccurred = false;
             int chkData;
             int subtotal = 0;        // Sum of all symbol characters
             int weight = 0;

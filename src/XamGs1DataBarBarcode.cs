@@ -121,7 +121,7 @@ namespace Infragistics.Controls.Barcodes
 
                         if (this.CodeType == GS1CodeType.Limited)
                         {
-                            if (!data[0].Equals('0') && !data[0].Equals('1'))
+                            if (!data.PadLeft(13, '0')[0].Equals('0') && !data.PadLeft(13, '0')[0].Equals('1'))
                             {
                                 return false;
                             }
@@ -163,7 +163,7 @@ namespace Infragistics.Controls.Barcodes
             string prefix;
             if (this.CodeType != GS1CodeType.Expanded)
             {
-                prefix = "(01)" + data + Gs1Helper.GenerateCheckDigit(this.Data);
+                prefix = "(01)" + data.PadLeft(13, '0') + Gs1Helper.GenerateCheckDigit(this.Data);
             }
             else
             {

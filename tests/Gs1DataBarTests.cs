@@ -60,5 +60,15 @@ namespace Barcodes.Tests
             ArgumentException error = Assert.Throws<ArgumentException>(() => new Gs1DataBarEncoder().EncodeRssExtended(data));
             Assert.Contains(shown, error.Message);
         }
+
+        // The control keeps one encoder: data that overflows the symbol must not fail the data after it.
+        [Fact]
+        public void Expanded_EncodesValidDataAfterAnOverflowOnTheSameEncoder()
+        {
+            Gs1DataBarEncoder encoder = new Gs1DataBarEncoder();
+            string expected = Widths(new Gs1DataBarEncoder().EncodeRssExtended("0198898765432106"));
+            Assert.Throws<ArgumentException>(() => encoder.EncodeRssExtended(new string('x', 40)));
+            Assert.Equal(expected, Widths(encoder.EncodeRssExtended("0198898765432106")));
+        }
     }
 }
