@@ -97,7 +97,8 @@ namespace Infragistics.Controls.Barcodes
 			if (string.IsNullOrEmpty(upcE) || upcE.Length != 7)
 				return string.Empty;
 
-			//Remove the number system digit (front digit in UPC-E format);
+			//Keep the number system digit (front digit in UPC-E format) and remove it from upcE;
+			string numberSystem = upcE.Substring(0, 1);
 			upcE = upcE.Substring(1);
 
 			string manufacturerCode;
@@ -125,7 +126,7 @@ namespace Infragistics.Controls.Barcodes
 			}
 
 			//We do not handle the check-digit because we do not need it at this point
-			string upcA = "0" + manufacturerCode + productCode;
+			string upcA = numberSystem + manufacturerCode + productCode;
 			return upcA;
 		}
 	}

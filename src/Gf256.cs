@@ -42,7 +42,7 @@ namespace Infragistics.Controls.Barcodes
 			}
 			if (point == 0)
 			{
-				return polynomialCoefficients[0];
+				return polynomialCoefficients[polynomialCoefficients.Length - 1];
 			}
 
 			int size = polynomialCoefficients.Length;

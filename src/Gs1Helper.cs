@@ -139,8 +139,8 @@ namespace Infragistics.Controls.Barcodes
 					{
 						return string.Empty;
 					}
-					int currentAI = Int32.Parse(test, CultureInfoHelper.CultureToUse);
-					if (!Gs1Helper.AIs.ContainsKey(currentAI))
+					int currentAI;
+					if (!Int32.TryParse(test, System.Globalization.NumberStyles.Integer, CultureInfoHelper.CultureToUse, out currentAI) || !Gs1Helper.AIs.ContainsKey(currentAI))
 					{
 						return string.Empty;
 					}

@@ -561,6 +561,13 @@ namespace Infragistics.Controls.Barcodes
 				data[i] = encoded[i - 20];
 			}
 
+			// Data past the level's capacity (84 or 68 codewords after the primary message) would be overwritten by check codewords
+			for (int i = 20 + (errorCorrectionLevel == MaxiCodeErrorCorrectionLevel.Standard ? 84 : 68); i < CodewordsNumber; i++)
+			{
+				if (data[i] != PadAB)
+					throw new ArgumentException(SR.GetString("EncodingError"));
+			}
+
 			GenerateErrorCorrectionCodewords(data, errorCorrectionLevel);
 						
 			return data;

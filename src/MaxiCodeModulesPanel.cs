@@ -241,7 +241,7 @@ namespace Infragistics.Controls.Barcodes
                     }
                 case Stretch.Uniform:
                     {
-                        if (size.Width < size.Height)
+                        if (size.Width < size.Height * Math.Sqrt(3) * 32 / 52.5)
                         {
                             if (double.IsInfinity(size.Width))
                             {
@@ -287,7 +287,7 @@ namespace Infragistics.Controls.Barcodes
                     }
                 default:
                     {
-                        if (size.Width < size.Height)
+                        if (size.Width < size.Height * Math.Sqrt(3) * 32 / 52.5)
                         {
                             if (double.IsInfinity(size.Width))
                             {

@@ -1228,7 +1228,7 @@ namespace Infragistics.Controls.Barcodes
         private static int GetCharsNumberByVersion(int[] vesrionApplicableArray, int version)
         {
             int charsNumberToCheck;
-            if (version < 9)
+            if (version < 10)
             {
                 charsNumberToCheck = vesrionApplicableArray[0];
             }

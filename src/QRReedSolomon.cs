@@ -196,7 +196,7 @@ namespace Infragistics.Controls.Barcodes
 			int[] sigmaCoefficients = sigmaAndOmegaResults[0];
 			int[] omegaCoefficients = sigmaAndOmegaResults[1];
 			int[] errorPositions = this.FindErrorPositions(sigmaCoefficients);
-			int[] realErrors = this.FindErrorsSize(omegaCoefficients, errorPositions);
+			int[] realErrors = errorPositions == null ? null : this.FindErrorsSize(omegaCoefficients, errorPositions);
 			if (errorPositions == null || realErrors == null)
 			{
 				return false;

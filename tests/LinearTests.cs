@@ -92,6 +92,12 @@ namespace Barcodes.Tests
 		}
 
 		[Fact]
+		public void UpcE_NumberSystemOneExpandsWithItsDigit()
+		{
+			Assert.Equal("14210000526", EanUpcAlgorithm.ConvertUpcEToUpcA("1425261"));
+		}
+
+		[Fact]
 		public void UpcE_UncompressibleUpcAIsRejected()
 		{
 			Assert.NotEqual(8, EanUpcEncoder.EncodeGtin12ToUpcECode("012345678905").Length);

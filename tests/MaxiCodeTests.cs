@@ -92,6 +92,17 @@ namespace Barcodes.Tests
 			AssertSecondary(symbol, checkCount);
 		}
 
+		// Modes 4 to 6 hold 9 data codewords in the primary message and 84 (standard) or 68 (enhanced) in the secondary;
+		// a longer message is refused, not cut short by the check codewords.
+		[Theory]
+		[InlineData(4, 93)]
+		[InlineData(5, 77)]
+		public void SecondaryMessage_LongerThanTheLevelHoldsIsRefused(int mode, int capacity)
+		{
+			Assert.Equal(1, Encode(new string('A', capacity), (ModeIndicator)mode)[20 + capacity - 10]);
+			Assert.Throws<ArgumentException>(() => Encode(new string('A', capacity + 1), (ModeIndicator)mode));
+		}
+
 		// Code sets of ISO/IEC 16023: A 59 Shift B, 63 Latch B, 60-62 Shift C/D/E (twice: lock-in), 33 PAD; C/D/E 58 Latch A;
 		// E 0 NUL, 42 broken bar; D 33 u-umlaut; C 0 A-grave.
 		[Theory]

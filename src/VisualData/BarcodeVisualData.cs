@@ -105,7 +105,7 @@ namespace Infragistics.Controls.Barcodes.VisualData
 			}
 
 			sb.Append("viewport: {");
-			sb.Append("left: " + this.Viewport.Left + ", top: " + this.Viewport.Top + ", width: " + this.Viewport.Width + ", height: " + this.Viewport.Height);
+			sb.Append(string.Format(System.Globalization.CultureInfo.InvariantCulture, "left: {0}, top: {1}, width: {2}, height: {3}", this.Viewport.Left, this.Viewport.Top, this.Viewport.Width, this.Viewport.Height));
 			sb.AppendLine("}");
 			
 			sb.AppendLine("}");
