@@ -561,13 +561,6 @@ namespace Infragistics.Controls.Barcodes
 				data[i] = encoded[i - 20];
 			}
 
-			// Data past the level's capacity (84 or 68 codewords after the primary message) would be overwritten by check codewords
-			for (int i = 20 + (errorCorrectionLevel == MaxiCodeErrorCorrectionLevel.Standard ? 84 : 68); i < CodewordsNumber; i++)
-			{
-				if (data[i] != PadAB)
-					throw new ArgumentException(SR.GetString("EncodingError"));
-			}
-
 			GenerateErrorCorrectionCodewords(data, errorCorrectionLevel);
 						
 			return data;
@@ -1189,6 +1182,13 @@ namespace Infragistics.Controls.Barcodes
 
 			int eccStart = (level == MaxiCodeErrorCorrectionLevel.Standard) ? 42 : 34;
 			int eccLen = (level == MaxiCodeErrorCorrectionLevel.Standard) ? 20 : 28;
+
+			// Data past the level's capacity (eccStart codewords an interleave) would be overwritten by check codewords
+			for (i = 20 + 2 * eccStart; i < CodewordsNumber; i++)
+			{
+				if (data[i] != PadAB)
+					throw new ArgumentException(SR.GetString("EncodingError"));
+			}
 
 			reedSolomon.CalculateReedSolomonCheckwords(eccA, eccStart, eccLen);
 			reedSolomon.CalculateReedSolomonCheckwords(eccB, eccStart, eccLen);
