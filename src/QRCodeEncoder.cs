@@ -272,14 +272,14 @@ namespace Infragistics.Controls.Barcodes
             {
                 #region gs1 indicator
                 case Fnc1Mode.Gs1:
-                    sb.Append(101.ToString().PadLeft(4, '0'));
+                    sb.Append(((int)QRModeIndicator.Fnc1First).ToString().PadLeft(4, '0'));
                     break;
                 #endregion
 
                 #region Industry indicator
                 case Fnc1Mode.Industry:
                     
-                    sb.Append(1001.ToString().PadLeft(4, '0'));
+                    sb.Append(((int)QRModeIndicator.Fnc1Second).ToString().PadLeft(4, '0'));
                     string applicationIndicatorData = GetApplicationIndicatorCodeword(applicationIndicator);
 
                     if(string.IsNullOrEmpty(applicationIndicatorData))
@@ -552,7 +552,7 @@ namespace Infragistics.Controls.Barcodes
                 {
                     for (int i = 0; i < 3; i++)
                     {
-                        int versionInfoBit = (int)versionInfo[versionInfoPosition] - 48;
+                        int versionInfoBit = versionInfo[versionInfoPosition] - 48;
                         versionInfoPosition--;
                         matrix[matrix.Length - 11 + i][j] = versionInfoBit;
                         matrix[j][matrix.Length - 11 + i] = versionInfoBit;
@@ -575,26 +575,26 @@ namespace Infragistics.Controls.Barcodes
         {
             int i = 0;
             int verticalStep = -1;
-            int currentMatrixRow = matrix.Length - 1;
-            int currentMatrixCol = currentMatrixRow;
-            for (; currentMatrixRow > 0; currentMatrixRow -= 2)
+            int currentColumn = matrix.Length - 1;
+            int currentRow = currentColumn;
+            for (; currentColumn > 0; currentColumn -= 2)
             {
-                if (currentMatrixRow == 6)
+                if (currentColumn == 6)
                 {
-                    currentMatrixRow--;
+                    currentColumn--;
                 }
-                while (currentMatrixCol >= 0 && currentMatrixCol < matrix.Length)
+                while (currentRow >= 0 && currentRow < matrix.Length)
                 {
                     for (int j = 0; j < 2; j++)
                     {
-                        int currentMatrixColIndex = currentMatrixRow - j;
-                        if (matrix[currentMatrixCol][currentMatrixColIndex] == -1 || matrix[currentMatrixCol][currentMatrixColIndex] == -2)
+                        int columnIndex = currentColumn - j;
+                        if (matrix[currentRow][columnIndex] == EmptyCell || matrix[currentRow][columnIndex] == InvalidValue)
                         {
                             int currentBit;
 
                             if (i < dataBits.Length)
                             {
-                                currentBit = (int)dataBits[i] - 48;
+                                currentBit = dataBits[i] - 48;
                                 i++;
                             }
                             else
@@ -602,18 +602,18 @@ namespace Infragistics.Controls.Barcodes
                                 currentBit = 0;
                             }
 
-                            if (QRMask.ShouldMaskTheBit(mask, currentMatrixCol, currentMatrixColIndex))
+                            if (QRMask.ShouldMaskTheBit(mask, currentRow, columnIndex))
                             {
                                 currentBit ^= 1;
                             }
 
-                            matrix[currentMatrixCol][currentMatrixColIndex] = currentBit;
+                            matrix[currentRow][columnIndex] = currentBit;
                         }
                     }
-                    currentMatrixCol += verticalStep;
+                    currentRow += verticalStep;
                 }
                 verticalStep = -verticalStep;
-                currentMatrixCol += verticalStep;
+                currentRow += verticalStep;
             }
 
             return Rotate(matrix);
@@ -645,7 +645,7 @@ namespace Infragistics.Controls.Barcodes
                 emptyMatrix[i] = new int[length];
                 for (int j = 0; j < length; j++)
                 {
-                    emptyMatrix[i][j] = -1;
+                    emptyMatrix[i][j] = EmptyCell;
                 }
             }
             return emptyMatrix;
@@ -787,13 +787,13 @@ namespace Infragistics.Controls.Barcodes
 
                     terminatorLength = length % 3 == 0 ? 0 : length % 3 == 1 ? 4 : 7;
 
-                    encodedData.Add(1.ToString().PadLeft(4, '0'));
+                    encodedData.Add(((int)QRModeIndicator.Numeric).ToString().PadLeft(4, '0'));
                     encodedData.Add(BarcodeAlgorithm.BaseConvert(2, this.DataSize[0].ToString(), 10).PadLeft(countIndbits, '0'));
                     encodedData.Add(this.EncodeNumeric(data, terminatorLength));
                     break;
 
                 case EncodingMode.Alphanumeric:
-                    encodedData.Add(10.ToString().PadLeft(4, '0'));
+                    encodedData.Add(((int)QRModeIndicator.Alphanumeric).ToString().PadLeft(4, '0'));
                     if (this.Fnc1Mode != Fnc1Mode.None)
                     {
                         data = EscapePercentCharacter(data, this.GetFnc1Character(EncodingMode.Alphanumeric), 0);
@@ -804,7 +804,7 @@ namespace Infragistics.Controls.Barcodes
                     break;
 
                 case EncodingMode.Byte:
-                    encodedData.Add(100.ToString().PadLeft(4, '0'));
+                    encodedData.Add(((int)QRModeIndicator.Byte).ToString().PadLeft(4, '0'));
                     if (this.Fnc1Mode != Fnc1Mode.None)
                     {
                         data = EscapePercentCharacter(data, this.GetFnc1Character(EncodingMode.Byte), 0);
@@ -818,7 +818,7 @@ namespace Infragistics.Controls.Barcodes
                     break;
 
                 case EncodingMode.Kanji:
-                    encodedData.Add(1000.ToString().PadLeft(4, '0'));
+                    encodedData.Add(((int)QRModeIndicator.Kanji).ToString().PadLeft(4, '0'));
                     this.DataSize.Add(data.Length);
                     encodedData.Add(BarcodeAlgorithm.BaseConvert(2, this.DataSize[0].ToString(), 10).PadLeft(countIndbits, '0'));
                     encodedData.Add(this.EncodeKanji(data));
@@ -851,7 +851,7 @@ namespace Infragistics.Controls.Barcodes
                 else if (applicationIdicator.Length == 1)
                 {
                     char alfaChar = applicationIdicator[0];
-                    string value = ((int)alfaChar + 100).ToString();
+                    string value = (alfaChar + 100).ToString();
                     return BarcodeAlgorithm.BaseConvert(2, value, 10).PadLeft(8, '0');
                 }
             }
@@ -878,7 +878,7 @@ namespace Infragistics.Controls.Barcodes
 
         private static string GetEciHeader(int eciNumber)
         {
-            string bitsString = 111.ToString().PadLeft(4, '0');
+            string bitsString = ((int)QRModeIndicator.Eci).ToString().PadLeft(4, '0');
             string tmpString;
             int padLength;
             if (eciNumber < 128)
@@ -1020,14 +1020,14 @@ namespace Infragistics.Controls.Barcodes
                     {
                         
                         case EncodingMode.Kanji:
-                            resultData.Add(1000.ToString().PadLeft(4, '0'));
+                            resultData.Add(((int)QRModeIndicator.Kanji).ToString().PadLeft(4, '0'));
                             countIndBits = QRCodeAlgorithm.CharacterCountIndicatorBitsNumber[3][indicatorIndex];
                             this.DataSize.Add(currentString.Length);
                             resultData.Add(BarcodeAlgorithm.BaseConvert(2, currentString.Length.ToString(), 10).PadLeft(countIndBits, '0'));
                             resultData.Add(this.EncodeKanji(currentString));
                             break;
                         case EncodingMode.Byte:
-                            resultData.Add(100.ToString().PadLeft(4, '0'));
+                            resultData.Add(((int)QRModeIndicator.Byte).ToString().PadLeft(4, '0'));
                             countIndBits = QRCodeAlgorithm.CharacterCountIndicatorBitsNumber[2][indicatorIndex];
                             encodedByteString = this.EncodeByte(currentString);
                             size = encodedByteString.Length / 8;
@@ -1036,14 +1036,14 @@ namespace Infragistics.Controls.Barcodes
                             resultData.Add(encodedByteString);
                             break;
                         case EncodingMode.Alphanumeric:
-                            resultData.Add(10.ToString().PadLeft(4, '0'));
+                            resultData.Add(((int)QRModeIndicator.Alphanumeric).ToString().PadLeft(4, '0'));
                             countIndBits = QRCodeAlgorithm.CharacterCountIndicatorBitsNumber[1][indicatorIndex];
                             this.DataSize.Add(currentString.Length);
                             resultData.Add(BarcodeAlgorithm.BaseConvert(2, currentString.Length.ToString(), 10).PadLeft(countIndBits, '0'));
                             resultData.Add(this.EncodeAlphanumeric(currentString));
                             break;
                         case EncodingMode.Numeric:
-                            resultData.Add(1.ToString().PadLeft(4, '0'));
+                            resultData.Add(((int)QRModeIndicator.Numeric).ToString().PadLeft(4, '0'));
                             countIndBits = QRCodeAlgorithm.CharacterCountIndicatorBitsNumber[0][indicatorIndex];
                             this.DataSize.Add(currentString.Length);
                             resultData.Add(BarcodeAlgorithm.BaseConvert(2, currentString.Length.ToString(), 10).PadLeft(countIndBits, '0'));
@@ -1508,8 +1508,7 @@ namespace Infragistics.Controls.Barcodes
                     string exceptionText = SR.GetString("WrongCompactionMode").Replace("{0}", "Alphanumeric");
                     throw new ArgumentException(exceptionText); 
                 }
-                int tmp = EncodeAlphanumericValue(b);
-                encodedValues[b] = tmp;
+                encodedValues[b] = EncodeAlphanumericValue(b);
             }
 
             StringBuilder encodedData = new StringBuilder();

@@ -65,9 +65,9 @@ namespace Infragistics.Controls.Barcodes
 			{
 				byte[] messageEcc = new byte[data[b].Length];
 				Array.Copy(data[b], 0, messageEcc, 0, data[b].Length);
-				int rsBlockOrderEbc = rsBlockOrder[b] & 0xFF;
-				int blockEccLen = rsBlockOrderEbc - rsEccCodewords;
-				for (j = blockEccLen; j > 0; j--)
+				int blockCodewordsNumber = rsBlockOrder[b] & 0xFF;
+				int blockDataLength = blockCodewordsNumber - rsEccCodewords;
+				for (j = blockDataLength; j > 0; j--)
 				{
 					byte firstCorrectionByte = messageEcc[0];
 					if (firstCorrectionByte != 0)
@@ -110,15 +110,15 @@ namespace Infragistics.Controls.Barcodes
 		/// <returns>Two dimension array with data codewords per block</returns>
 		internal static byte[][] DisassembleDataBlocksCodewords(byte[] codewords, byte[] blocksOrder, byte eccNumberPerBlock, out int[] dataCodewordsPerBlock)
 		{
-			byte[][] dataCodewordsPerBlock2 = new byte[blocksOrder.Length][];
+			byte[][] blocksCodewords = new byte[blocksOrder.Length][];
 			dataCodewordsPerBlock = new int[blocksOrder.Length];
 			for (int j = 0; j < blocksOrder.Length; j++)
 			{
-				dataCodewordsPerBlock2[j] = new byte[blocksOrder[j]];
+				blocksCodewords[j] = new byte[blocksOrder[j]];
 			}
 			byte blockMaxCodewords = blocksOrder[0];
-			int lastLongerBlockIndex2 = blocksOrder.Length;
-			for (; lastLongerBlockIndex2 > 0 && blocksOrder[lastLongerBlockIndex2 - 1] != blockMaxCodewords; lastLongerBlockIndex2--)
+			int firstLongerBlockIndex = blocksOrder.Length;
+			for (; firstLongerBlockIndex > 0 && blocksOrder[firstLongerBlockIndex - 1] != blockMaxCodewords; firstLongerBlockIndex--)
 			{
 				
 			}
@@ -130,29 +130,29 @@ namespace Infragistics.Controls.Barcodes
 			{
 				for (int k = 0; k < blocksOrder.Length; k++)
 				{
-					dataCodewordsPerBlock2[k][i] = codewords[index++];
+					blocksCodewords[k][i] = codewords[index++];
 				}
 			}
 
 			// Number of data codewords per block; the blocks after the last one of the first length hold one more
-			for (int k = 0; k < lastLongerBlockIndex2; k++)
+			for (int k = 0; k < firstLongerBlockIndex; k++)
 			{
 				dataCodewordsPerBlock[k] = shortBlockDataCodewordLength;
 			}
-			for (int k = lastLongerBlockIndex2; k < blocksOrder.Length; k++)
+			for (int k = firstLongerBlockIndex; k < blocksOrder.Length; k++)
 			{
-				dataCodewordsPerBlock2[k][shortBlockDataCodewordLength] = codewords[index++];
+				blocksCodewords[k][shortBlockDataCodewordLength] = codewords[index++];
 				dataCodewordsPerBlock[k] = shortBlockDataCodewordLength + 1;
 			}
-			for (int i = shortBlockDataCodewordLength; i < dataCodewordsPerBlock2[0].Length; i++)
+			for (int i = shortBlockDataCodewordLength; i < blocksCodewords[0].Length; i++)
 			{
 				for (int k = 0; k < blocksOrder.Length; k++)
 				{
-					int j = k < lastLongerBlockIndex2 ? i : i + 1;
-					dataCodewordsPerBlock2[k][j] = codewords[index++];
+					int j = k < firstLongerBlockIndex ? i : i + 1;
+					blocksCodewords[k][j] = codewords[index++];
 				}
 			}
-			return dataCodewordsPerBlock2;
+			return blocksCodewords;
 		}
 
 		/// <summary>
