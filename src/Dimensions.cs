@@ -24,7 +24,7 @@ namespace Infragistics.Controls.Barcodes
 
             RDimensions = new double[6];
 
-            var ratio = lDimension / 25.5;
+            var ratio = lDimension / MaxiCodeAlgorithm.NominalPanelL;
             RDimensions[0] = ratio * MeasureHelper.GetXPixels(0.51);
             RDimensions[1] = ratio * MeasureHelper.GetXPixels(1.18);
             RDimensions[2] = ratio * MeasureHelper.GetXPixels(1.86);

@@ -78,8 +78,7 @@ namespace Infragistics.Controls.Barcodes
 			}
 			if (monomialCoef == 0)
 			{
-				int[] value = new int[1];
-				return value;
+				return new int[1];
 			}
 			int size = coefficients.Length;
 			int[] product = new int[size + degree];
@@ -104,8 +103,7 @@ namespace Infragistics.Controls.Barcodes
 			}
 			if (coefficient == 0)
 			{
-				int[] value = new int[1];
-				return value;
+				return new int[1];
 			}
 			int[] coefficients = new int[degree + 1];
 			coefficients[0] = coefficient;

@@ -136,13 +136,13 @@ namespace Infragistics.Controls.Barcodes
 				Array.Copy( xa, 0, bCopy, 0, xa.Length );
 			}
 
-			int xaLength = aCopy.Length;
-			int bArrayLength = bCopy.Length;
-			byte[] xors = new byte[xaLength];
+			int aCopyLength = aCopy.Length;
+			int bCopyLength = bCopy.Length;
+			byte[] xors = new byte[aCopyLength];
 
-			for ( int i = 0; i < xaLength; i++ )
+			for ( int i = 0; i < aCopyLength; i++ )
 			{
-				if ( i < bArrayLength )
+				if ( i < bCopyLength )
 				{
 					xors[i] = Sum( aCopy[i], bCopy[i] );
 				}

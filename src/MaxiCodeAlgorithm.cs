@@ -496,7 +496,7 @@ namespace Infragistics.Controls.Barcodes
 		{
 			if (ModulesSequence[x] == null)
 			{
-				ModulesSequence[x] = new int[33];
+				ModulesSequence[x] = new int[RowCount];
 			}
 		}
 
@@ -1104,18 +1104,18 @@ namespace Infragistics.Controls.Barcodes
             return result;
         }
 
-        private static string GetBits(int c, int num)
+        private static string GetBits(int c, int bitCount)
         {
             string bits = Convert.ToString(c, 2);
-            if (bits.Length < num)
+            if (bits.Length < bitCount)
             {
-                for (int i = bits.Length; i < num; ++i)
+                for (int i = bits.Length; i < bitCount; ++i)
                 {
                     bits = "0" + bits;
                 }
                 return bits;
             }
-            return bits.Substring(bits.Length - num);
+            return bits.Substring(bits.Length - bitCount);
         }
 
         private static byte ParseBits(string vStr)
@@ -1212,7 +1212,7 @@ namespace Infragistics.Controls.Barcodes
 		public static bool IsServiceClassValid(int serviceClass, ModeIndicator mode)
 		{
 			return !(mode == ModeIndicator.Mode2 || mode == ModeIndicator.Mode3) ||
-					(serviceClass >= MinCoutryNumber && serviceClass <= MaxServiceClass);
+					(serviceClass >= MinServiceClass && serviceClass <= MaxServiceClass);
 		}
 
 		public static bool IsCountryValid(int country, ModeIndicator mode)

@@ -236,7 +236,7 @@ namespace Infragistics.Controls.Barcodes
             {
                 case Stretch.None:
                     {
-                        LDimension = 25.5;
+                        LDimension = MaxiCodeAlgorithm.NominalPanelL;
                         break;
                     }
                 case Stretch.Uniform:
