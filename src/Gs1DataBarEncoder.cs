@@ -118,8 +118,8 @@ namespace Infragistics.Controls.Barcodes
             for (int i = 0; i < ((lDataLen + 2) / 2); i++)
             {
                 #region indexing the proper patterns according to existing rows
-                int trow = iPattens[irow][i];
-                int ttrow = ((trow) >= 0 ? (trow) * 2 : ((-trow) * 2 + 1));
+                int finder = iPattens[irow][i];
+                int finderSlot = ((finder) >= 0 ? (finder) * 2 : ((-finder) * 2 + 1));
                 #endregion
 
                 #region segment change
@@ -130,7 +130,7 @@ namespace Infragistics.Controls.Barcodes
                 #endregion
                 if (i > 0)
                 {
-                    weight = Gs1DataBarAlgorithm.PairWeights[2 * (ttrow - 2)];
+                    weight = Gs1DataBarAlgorithm.PairWeights[2 * (finderSlot - 2)];
                     int value = GetVal12(rgBits, (i * 2 - 1));
 
                     subtotal = SymbolCharPat(ref rgWidths[i], 0, value, subtotal, weight, true);
@@ -138,19 +138,19 @@ namespace Infragistics.Controls.Barcodes
                 }
 
                 #region finder patterns
-                if (trow < 0)
+                if (finder < 0)
                 {
-                    rgWidths[i][12] = Gs1DataBarAlgorithm.Finders[-trow - 1][0];
-                    rgWidths[i][11] = Gs1DataBarAlgorithm.Finders[-trow - 1][1];
-                    rgWidths[i][10] = Gs1DataBarAlgorithm.Finders[-trow - 1][2];
+                    rgWidths[i][12] = Gs1DataBarAlgorithm.Finders[-finder - 1][0];
+                    rgWidths[i][11] = Gs1DataBarAlgorithm.Finders[-finder - 1][1];
+                    rgWidths[i][10] = Gs1DataBarAlgorithm.Finders[-finder - 1][2];
                     rgWidths[i][9] = 1;
                     rgWidths[i][8] = 1;
                 }
                 else
                 {
-                    rgWidths[i][8] = Gs1DataBarAlgorithm.Finders[trow - 1][0];
-                    rgWidths[i][9] = Gs1DataBarAlgorithm.Finders[trow - 1][1];
-                    rgWidths[i][10] = Gs1DataBarAlgorithm.Finders[trow - 1][2];
+                    rgWidths[i][8] = Gs1DataBarAlgorithm.Finders[finder - 1][0];
+                    rgWidths[i][9] = Gs1DataBarAlgorithm.Finders[finder - 1][1];
+                    rgWidths[i][10] = Gs1DataBarAlgorithm.Finders[finder - 1][2];
                     rgWidths[i][11] = 1;
                     rgWidths[i][12] = 1;
                 }
@@ -159,7 +159,7 @@ namespace Infragistics.Controls.Barcodes
 
                 if (lDataLen > (i * 2))//segment character 13~15
                 {
-                    weight = Gs1DataBarAlgorithm.PairWeights[2 * (ttrow - 2) + 1];
+                    weight = Gs1DataBarAlgorithm.PairWeights[2 * (finderSlot - 2) + 1];
                     int value = GetVal12(rgBits, i * 2);
 
                     subtotal = SymbolCharPat(ref rgWidths[i], 13, value, subtotal, weight, false);
@@ -191,8 +191,8 @@ namespace Infragistics.Controls.Barcodes
             int index;
             for (index = 0; restvalue >= Gs1DataBarAlgorithm.Table267[index + 5]; restvalue -= Gs1DataBarAlgorithm.Table267[index + 5], index += 6) ;
 
-            int groups = (int)Gs1DataBarAlgorithm.Table267[index];
-            int oddness = (int)Gs1DataBarAlgorithm.Table267[index + 1];
+            int groups = Gs1DataBarAlgorithm.Table267[index];
+            int oddness = Gs1DataBarAlgorithm.Table267[index + 1];
             long remainder = restvalue / Gs1DataBarAlgorithm.Table267[index + 4];
             long widthToEncode = remainder;
 
@@ -203,22 +203,22 @@ namespace Infragistics.Controls.Barcodes
             // Calculate widths for the first square character set
             for (int i = 0; i < 7; i++)
             {
-                widths[i * 2] = (byte)rgBarWidths[i];
+                widths[i * 2] = rgBarWidths[i];
                 subsum += Gs1DataBarAlgorithm.LeftWeights[i * 2] * rgBarWidths[i];
                 subsum = subsum % 89;
             }
 
             remainder = restvalue - Gs1DataBarAlgorithm.Table267[index + 4] * remainder;
 
-            groups = (int)Gs1DataBarAlgorithm.Table267[index + 2];
-            oddness = (int)Gs1DataBarAlgorithm.Table267[index + 3];
+            groups = Gs1DataBarAlgorithm.Table267[index + 2];
+            oddness = Gs1DataBarAlgorithm.Table267[index + 3];
 
             rgBarWidths = Gs1DataBarAlgorithm.CalculateBarsWidths(remainder, groups, 7, oddness, false);
 
             // Calculate widths for the second square character set
             for (int i = 0; i < 7; i++)
             {
-                widths[i * 2 + 1] = (byte)rgBarWidths[i];
+                widths[i * 2 + 1] = rgBarWidths[i];
                 subsum += Gs1DataBarAlgorithm.LeftWeights[i * 2 + 1] * rgBarWidths[i];
                 subsum = subsum % 89;
             }
@@ -228,27 +228,27 @@ namespace Infragistics.Controls.Barcodes
 
             for (index = 0; restvalue >= Gs1DataBarAlgorithm.Table267[index + 5]; restvalue -= Gs1DataBarAlgorithm.Table267[index + 5], index += 6) ;
 
-            groups = (int)Gs1DataBarAlgorithm.Table267[index];
-            oddness = (int)Gs1DataBarAlgorithm.Table267[index + 1];
+            groups = Gs1DataBarAlgorithm.Table267[index];
+            oddness = Gs1DataBarAlgorithm.Table267[index + 1];
             widthToEncode = remainder = restvalue / Gs1DataBarAlgorithm.Table267[index + 4];
 
             rgBarWidths = Gs1DataBarAlgorithm.CalculateBarsWidths(widthToEncode, groups, 7, oddness, true);
 
             for (int i = 0; i < 7; i++)
             {
-                widths[i * 2 + 28] = (byte)rgBarWidths[i];
+                widths[i * 2 + 28] = rgBarWidths[i];
                 subsum += Gs1DataBarAlgorithm.RightWeights[i * 2] * rgBarWidths[i];
                 subsum = subsum % 89;
             }
             remainder = restvalue - Gs1DataBarAlgorithm.Table267[index + 4] * remainder;
-            groups = (int)Gs1DataBarAlgorithm.Table267[index + 2];
-            oddness = (int)Gs1DataBarAlgorithm.Table267[index + 3];
+            groups = Gs1DataBarAlgorithm.Table267[index + 2];
+            oddness = Gs1DataBarAlgorithm.Table267[index + 3];
 
             rgBarWidths = Gs1DataBarAlgorithm.CalculateBarsWidths(remainder, groups, 7, oddness, false);
 
             for (int i = 0; i < 7; i++)
             {
-                widths[i * 2 + 1 + 28] = (byte)rgBarWidths[i];
+                widths[i * 2 + 1 + 28] = rgBarWidths[i];
                 subsum += Gs1DataBarAlgorithm.RightWeights[i * 2 + 1] * rgBarWidths[i];
                 subsum = subsum % 89;
             }
@@ -311,7 +311,7 @@ namespace Infragistics.Controls.Barcodes
             byte[] rgBarWidths = Gs1DataBarAlgorithm.CalculateBarsWidths(widthToEncode, groups, 4, oddness, true);
             for (int i = 0; i < 4; i++)
             {
-                widths[i * 2] = (byte)rgBarWidths[i];
+                widths[i * 2] = rgBarWidths[i];
                 checkSumProd += (weightRow[i * 2]) * rgBarWidths[i];
                 checkSumProd = checkSumProd % 79;
             }
@@ -323,7 +323,7 @@ namespace Infragistics.Controls.Barcodes
 
             for (int i = 0; i < 4; i++)
             {
-                widths[1 + i * 2] = (byte)rgBarWidths[i];
+                widths[1 + i * 2] = rgBarWidths[i];
                 checkSumProd += (weightRow[i * 2 + 1]) * rgBarWidths[i];
                 checkSumProd = checkSumProd % 79;
             }
@@ -341,7 +341,7 @@ namespace Infragistics.Controls.Barcodes
 
             for (int i = 0; i < 4; i++)
             {
-                widths[19 - i * 2] = (byte)rgBarWidths[i];
+                widths[19 - i * 2] = rgBarWidths[i];
                 checkSumProd += (weightRow[i * 2 + 1 + 8]) * rgBarWidths[i];
                 checkSumProd = checkSumProd % 79;
             }
@@ -353,7 +353,7 @@ namespace Infragistics.Controls.Barcodes
             rgBarWidths = Gs1DataBarAlgorithm.CalculateBarsWidths(widthToEncode, groups, 4, oddness, false);
             for (int i = 0; i < 4; i++)
             {
-                widths[20 - i * 2] = (byte)rgBarWidths[i];
+                widths[20 - i * 2] = rgBarWidths[i];
                 checkSumProd += (weightRow[i * 2 + 8]) * rgBarWidths[i];
                 checkSumProd %= 79;
             }
@@ -383,7 +383,7 @@ namespace Infragistics.Controls.Barcodes
 
             for (int i = 0; i < 4; i++)
             {
-                widths[40 - i * 2] = (byte)(rgBarWidths[i]);
+                widths[40 - i * 2] = rgBarWidths[i];
                 checkSumProd += (weightRow[16 + i * 2 + 1]) * rgBarWidths[i];
                 checkSumProd %= 79;
             }
@@ -400,7 +400,7 @@ namespace Infragistics.Controls.Barcodes
 
             for (int i = 0; i < 4; i++)
             {
-                widths[22 + i * 2] = (byte)rgBarWidths[i];
+                widths[22 + i * 2] = rgBarWidths[i];
                 checkSumProd += (weightRow[16 + i * 2 + 1 + 8]) * rgBarWidths[i];
                 checkSumProd %= 79;
             }
@@ -412,7 +412,7 @@ namespace Infragistics.Controls.Barcodes
 
             for (int i = 0; i < 4; i++)
             {
-                widths[21 + i * 2] = (byte)rgBarWidths[i];
+                widths[21 + i * 2] = rgBarWidths[i];
                 checkSumProd += (weightRow[16 + i * 2 + 8]) * rgBarWidths[i];
                 checkSumProd %= 79;
             }
@@ -446,19 +446,19 @@ namespace Infragistics.Controls.Barcodes
 
         private static int SymbolCharPat(ref byte[] bars, int index, int symValue, int parity, int weight, bool forwardFlag)
         {
-            int widxNext = weight;     // Initialize first weight
-            int pat0;
-            int temp2;
+            int oddWeight = weight;     // Initialize first weight
+            int evenWeight;
+            int groupIndex;
 
-            pat0 = (weight * 3) % 211;     // Calculate 2nd weight
+            evenWeight = (weight * 3) % 211;     // Calculate 2nd weight
 
-            for (temp2 = 0; symValue >= Gs1DataBarAlgorithm.Table174[temp2 + 5];
-                symValue -= Gs1DataBarAlgorithm.Table174[temp2 + 5],
-                temp2 += 6) ;
+            for (groupIndex = 0; symValue >= Gs1DataBarAlgorithm.Table174[groupIndex + 5];
+                symValue -= Gs1DataBarAlgorithm.Table174[groupIndex + 5],
+                groupIndex += 6) ;
 
-            int groups = (int)Gs1DataBarAlgorithm.Table174[temp2];
-            int oddness = (int)Gs1DataBarAlgorithm.Table174[temp2 + 1];
-            long widthToEncode = symValue / Gs1DataBarAlgorithm.Table174[temp2 + 4];
+            int groups = Gs1DataBarAlgorithm.Table174[groupIndex];
+            int oddness = Gs1DataBarAlgorithm.Table174[groupIndex + 1];
+            long widthToEncode = symValue / Gs1DataBarAlgorithm.Table174[groupIndex + 4];
 
             int i;
             byte[] rgBarWidths = Gs1DataBarAlgorithm.CalculateBarsWidths(widthToEncode, groups, 4, oddness, false);
@@ -466,30 +466,30 @@ namespace Infragistics.Controls.Barcodes
             for (i = 0; i < 4; i++)
             {
                 if (forwardFlag == true)
-                    bars[index + i * 2] = (byte)rgBarWidths[i];
+                    bars[index + i * 2] = rgBarWidths[i];
                 else
-                    bars[index + 7 - i * 2] = (byte)rgBarWidths[i];
+                    bars[index + 7 - i * 2] = rgBarWidths[i];
 
-                parity += (widxNext) * rgBarWidths[i];
+                parity += (oddWeight) * rgBarWidths[i];
                 parity %= 211;
-                widxNext = (widxNext * 9) % 211;
+                oddWeight = (oddWeight * 9) % 211;
             }
 
-            widthToEncode = symValue - Gs1DataBarAlgorithm.Table174[temp2 + 4] * widthToEncode;
+            widthToEncode = symValue - Gs1DataBarAlgorithm.Table174[groupIndex + 4] * widthToEncode;
 
-            groups = (int)Gs1DataBarAlgorithm.Table174[temp2 + 2];
-            oddness = (int)Gs1DataBarAlgorithm.Table174[temp2 + 3];
+            groups = Gs1DataBarAlgorithm.Table174[groupIndex + 2];
+            oddness = Gs1DataBarAlgorithm.Table174[groupIndex + 3];
             rgBarWidths = Gs1DataBarAlgorithm.CalculateBarsWidths(widthToEncode, groups, 4, oddness, true);
             for (i = 0; i < 4; i++)
             {
                 if (forwardFlag == true)
-                    bars[index + 1 + i * 2] = (byte)rgBarWidths[i];
+                    bars[index + 1 + i * 2] = rgBarWidths[i];
                 else
-                    bars[index + 6 - i * 2] = (byte)rgBarWidths[i];
+                    bars[index + 6 - i * 2] = rgBarWidths[i];
 
-                parity += pat0 * rgBarWidths[i];
+                parity += evenWeight * rgBarWidths[i];
                 parity %= 211;
-                pat0 = (pat0 * (9)) % 211;
+                evenWeight = (evenWeight * (9)) % 211;
             }
             return parity;
         }
@@ -497,17 +497,16 @@ namespace Infragistics.Controls.Barcodes
         private static int GetVal12(byte[] bitString, int symIndex)
         {
             int val;
-            long tempCharIndex = (symIndex * 3) / 2;
-            int temp_index = (int)tempCharIndex;
+            int byteIndex = (symIndex * 3) / 2;
             if ((symIndex % 2) == 1)
             {
-                val = (bitString[temp_index] & 0x0f);
-                val = (val << 8) + bitString[temp_index + 1];
+                val = (bitString[byteIndex] & 0x0f);
+                val = (val << 8) + bitString[byteIndex + 1];
             }
             else
             {
-                val = bitString[temp_index];
-                val = (val << 4) + (bitString[temp_index + 1] >> 4);
+                val = bitString[byteIndex];
+                val = (val << 4) + (bitString[byteIndex + 1] >> 4);
             }
 
             return val;
@@ -538,8 +537,6 @@ namespace Infragistics.Controls.Barcodes
         /// <returns></returns>
         private int Pack(string code, byte[] bitField)
         {
-            int res;
-
             EncodeT encode = new EncodeT();
 
             encode.Data = code;
@@ -569,9 +566,7 @@ namespace Infragistics.Controls.Barcodes
                 }
             }
 
-            res = InsertPad(ref encode);
-
-            return res;
+            return InsertPad(ref encode);
         }
 
         private int InsertPad(ref EncodeT encode)
@@ -606,22 +601,22 @@ namespace Infragistics.Controls.Barcodes
             int val;
 
             /* Terminate or choose another Latch */
-            if ((what = Gs1DataBarAlgorithm.IsWhat[code = encode.Data[encode.DataIndex]]) == 128)
+            if ((what = Gs1DataBarAlgorithm.CharacterClasses[code = encode.Data[encode.DataIndex]]) == 128)
                 return Gs1DataBarAlgorithmMode.Fini;
 
             if (((what & 4) != 0) && ((what & 2) == 0))
             {
-                int sep = 0;
+                int digitRun = 0;
                 if ((what & 1) != 0)
-                    sep = 1;
+                    digitRun = 1;
                 int p;
                 for (p = 1; p < 10; p++)
                 {
-                    int nextWhat = Gs1DataBarAlgorithm.IsWhat[encode.Data[encode.DataIndex + p]];
+                    int nextWhat = Gs1DataBarAlgorithm.CharacterClasses[encode.Data[encode.DataIndex + p]];
 
                     if (nextWhat == 128)
                     {
-                        if (sep >= 4 || sep <= -4)
+                        if (digitRun >= 4 || digitRun <= -4)
                         {
                             errorOccurred |= Gs1DataBarAlgorithm.PutBits(ref encode.BitField, encode.BitIndex, 3, 0);
                             encode.BitIndex += 3;
@@ -640,21 +635,21 @@ namespace Infragistics.Controls.Barcodes
                     }
                     else if ((nextWhat & 1) != 0)
                     {
-                        if (sep > 0)
+                        if (digitRun > 0)
                         {
-                            sep += 1;
+                            digitRun += 1;
                         }
                     }
-                    else if (sep > 0)
+                    else if (digitRun > 0)
                     {
-                        sep = -sep;
+                        digitRun = -digitRun;
                     }
                     if ((nextWhat & 4) == 0)
                         break;
                 }
                 if (p == 10)
                 {
-                    if (sep >= 4 || sep <= -4)
+                    if (digitRun >= 4 || digitRun <= -4)
                     {
                         errorOccurred |= Gs1DataBarAlgorithm.PutBits(ref encode.BitField, encode.BitIndex, 3, 0);
                         encode.BitIndex += 3;
@@ -747,7 +742,7 @@ namespace Infragistics.Controls.Barcodes
             int val;
 
             /* Terminate or choose another Latch */
-            if ((what = Gs1DataBarAlgorithm.IsWhat[code = encode.Data[encode.DataIndex]]) == 128)
+            if ((what = Gs1DataBarAlgorithm.CharacterClasses[code = encode.Data[encode.DataIndex]]) == 128)
                 return Gs1DataBarAlgorithmMode.Fini;
 
             if ((what & 4) == 0)
@@ -758,12 +753,12 @@ namespace Infragistics.Controls.Barcodes
                 return Gs1DataBarAlgorithmMode.Iso;
             }
 
-            if (((what & 1) != 0) && (((what | Gs1DataBarAlgorithm.IsWhat[encode.Data[encode.DataIndex + 1]]) & 2) == 0))
+            if (((what & 1) != 0) && (((what | Gs1DataBarAlgorithm.CharacterClasses[encode.Data[encode.DataIndex + 1]]) & 2) == 0))
             {
                 int i;
                 for (i = 1; i < 6; i++)
                 {
-                    int nextWhat = Gs1DataBarAlgorithm.IsWhat[encode.Data[encode.DataIndex + i]];
+                    int nextWhat = Gs1DataBarAlgorithm.CharacterClasses[encode.Data[encode.DataIndex + i]];
 
                     if (nextWhat == 128)
                     {
@@ -838,10 +833,10 @@ namespace Infragistics.Controls.Barcodes
         private Gs1DataBarAlgorithmMode ProcNum(ref EncodeT encode)
         {
             int tmpLen = 0;
-            int i;
+            int firstDigit;
 
             int c0 = encode.Data[encode.DataIndex];
-            int what = Gs1DataBarAlgorithm.IsWhat[c0];
+            int what = Gs1DataBarAlgorithm.CharacterClasses[c0];
             int left;
 
             if ((what == 128) || (encode.DataIndex == (encode.Data.Length - 1)))
@@ -866,7 +861,7 @@ namespace Infragistics.Controls.Barcodes
             }
 
             int c1 = encode.Data[encode.DataIndex + 1];     // Check one additional character
-            int nextWhat = Gs1DataBarAlgorithm.IsWhat[c1];
+            int nextWhat = Gs1DataBarAlgorithm.CharacterClasses[c1];
             if ((nextWhat == 128) && ((what & 2) == 0))
             {
                 encode.DataIndex += 1;
@@ -913,11 +908,11 @@ namespace Infragistics.Controls.Barcodes
 
             if ((what & 2) != 0)
             {
-                i = 10;                // FNC1
+                firstDigit = 10;                // FNC1
             }
             else
             {
-                i = c0 - '0';
+                firstDigit = c0 - '0';
             }
 
             if ((nextWhat & 2) != 0)
@@ -930,7 +925,7 @@ namespace Infragistics.Controls.Barcodes
             }
 
             errorOccurred |= Gs1DataBarAlgorithm.PutBits(ref encode.BitField, encode.BitIndex, 7,
-                (i * 11 + c1 + 8));
+                (firstDigit * 11 + c1 + 8));
 
             encode.BitIndex += 7;
 
@@ -939,8 +934,6 @@ namespace Infragistics.Controls.Barcodes
 
         private static int GetUnusedBitCnt(int iBit, ref int size)
         {
-            int left;
-
             size = 0;
 
             if (iBit <= 252)
@@ -951,8 +944,7 @@ namespace Infragistics.Controls.Barcodes
                 if (((size + 1 + 22) % 22) == 1)
                     size += 1;
 
-                left = size * 12 - iBit;
-                return left;
+                return size * 12 - iBit;
             }
 
             return -1;          // too long data
@@ -1188,9 +1180,9 @@ namespace Infragistics.Controls.Barcodes
         }
         private static int Check2dData(string dataStr)
         {
-            for (int loop = 0; loop < dataStr.Length && Gs1DataBarAlgorithm.IsWhat[dataStr[loop]] != 128; loop++)
+            for (int loop = 0; loop < dataStr.Length && Gs1DataBarAlgorithm.CharacterClasses[dataStr[loop]] != 128; loop++)
             {
-                if (Gs1DataBarAlgorithm.IsWhat[dataStr[loop]] == 0)
+                if (Gs1DataBarAlgorithm.CharacterClasses[dataStr[loop]] == 0)
                 {
                     return loop;
                 }

@@ -134,13 +134,13 @@ namespace Infragistics.Controls.Barcodes
 					{
 						return string.Empty;
 					}
-					string test = code.Substring(start + 1, closingParenthesis - (start + 1));
-					if (test.Length < 2 || !AreDigits(test))
+					string aiText = code.Substring(start + 1, closingParenthesis - (start + 1));
+					if (aiText.Length < 2 || !AreDigits(aiText))
 					{
 						return string.Empty;
 					}
 					int currentAI;
-					if (!Int32.TryParse(test, System.Globalization.NumberStyles.Integer, CultureInfoHelper.CultureToUse, out currentAI) || !Gs1Helper.AIs.ContainsKey(currentAI))
+					if (!Int32.TryParse(aiText, System.Globalization.NumberStyles.Integer, CultureInfoHelper.CultureToUse, out currentAI) || !Gs1Helper.AIs.ContainsKey(currentAI))
 					{
 						return string.Empty;
 					}
@@ -151,7 +151,7 @@ namespace Infragistics.Controls.Barcodes
 					}
 					start = code.IndexOf('(', closingParenthesis);
 					int to = start < 0 ? code.Length : start;
-					s = s + test + code.Substring(closingParenthesis + 1, to - (closingParenthesis + 1));
+					s = s + aiText + code.Substring(closingParenthesis + 1, to - (closingParenthesis + 1));
 					if (aiLength < 0)
 					{
 						if (start >= 0)
@@ -159,7 +159,7 @@ namespace Infragistics.Controls.Barcodes
 							s = s + fnc1;
 						}
 					}
-					else if (to - closingParenthesis - 1 + test.Length != aiLength)
+					else if (to - closingParenthesis - 1 + aiText.Length != aiLength)
 					{
 						return string.Empty;
 					}
@@ -205,14 +205,14 @@ namespace Infragistics.Controls.Barcodes
 			}
 			for (int i = 0; i < code.Length; i++)
 			{
-				int temp = code[i] - '0';
+				int digit = code[i] - '0';
 				if (i % 2 == 0)
 				{
-					sum += weightEven * temp;
+					sum += weightEven * digit;
 				}
 				else
 				{
-					sum += weightOdd * temp;
+					sum += weightOdd * digit;
 				}
 			}
 			int controlDigit = 0;

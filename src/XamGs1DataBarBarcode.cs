@@ -160,14 +160,14 @@ namespace Infragistics.Controls.Barcodes
         protected override void DrawBarcode()
         {
             string data = this.Data;
-            string prefix;
+            string displayText;
             if (this.CodeType != GS1CodeType.Expanded)
             {
-                prefix = "(01)" + data.PadLeft(13, '0') + Gs1Helper.GenerateCheckDigit(this.Data);
+                displayText = "(01)" + data.PadLeft(13, '0') + Gs1Helper.GenerateCheckDigit(this.Data);
             }
             else
             {
-                prefix = data;
+                displayText = data;
             }
 
             byte[] dataPattern;
@@ -199,13 +199,13 @@ namespace Infragistics.Controls.Barcodes
 
                     if (this.Gs1DataBarEncoder.Segments > 0)
                     {
-                        int index1 = 0;
+                        int patternIndex = 0;
                         int i;
                         for (i = 0; i < this.Gs1DataBarEncoder.Segments - 1; i += 2)
                         {
                             for (int j = 0; j < 21; j++)
                             {
-                                dataPattern[index1++] = this.dblPattern[i / 2][j];
+                                dataPattern[patternIndex++] = this.dblPattern[i / 2][j];
                             }
                         }
 
@@ -213,7 +213,7 @@ namespace Infragistics.Controls.Barcodes
                         {
                             for (int j = 0; j < 13; j++)
                             {
-                                dataPattern[index1++] = this.dblPattern[i / 2][j];
+                                dataPattern[patternIndex++] = this.dblPattern[i / 2][j];
                             }
                         }
 
@@ -235,7 +235,7 @@ namespace Infragistics.Controls.Barcodes
             // store column count after drawing barcode
             int colCount = this.BarcodeGrid.ColumnsDefinition.Count;
 
-            this.TextBlock = this.AddText(prefix, initColumns, colCount - initColumns, this.BarcodeGrid.RowsDefinition.Count - 1, 1);
+            this.TextBlock = this.AddText(displayText, initColumns, colCount - initColumns, this.BarcodeGrid.RowsDefinition.Count - 1, 1);
         }
 
         /// <summary>
@@ -496,20 +496,20 @@ namespace Infragistics.Controls.Barcodes
                 return new byte[0];
             }
 
-            int dataLenStart = 0;
-            while (dataLenStart < dataPattern.Length && dataPattern[dataLenStart] != 0)
+            int dataLength = 0;
+            while (dataLength < dataPattern.Length && dataPattern[dataLength] != 0)
             {
-                dataLenStart++;
+                dataLength++;
             }
 
-            byte[] dataPatternTemp= new byte[dataLenStart];
+            byte[] compactedPattern= new byte[dataLength];
 
-            for (int ix = 0; ix < dataLenStart; ix++)
+            for (int ix = 0; ix < dataLength; ix++)
             {
-                dataPatternTemp[ix] = dataPattern[ix];
+                compactedPattern[ix] = dataPattern[ix];
             }
 
-            return dataPatternTemp;
+            return compactedPattern;
         }
 
         /// <summary>
