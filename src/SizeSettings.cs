@@ -6,8 +6,7 @@ namespace Infragistics.Controls.Barcodes
         {
             Columns = XamPdf417Barcode.NullValue;
             Rows = XamPdf417Barcode.NullValue;
-            double? aspectRatio = XamPdf417Barcode.NullValue;
-            AspectRatio = aspectRatio;
+            AspectRatio = XamPdf417Barcode.NullValue;
         }
 
         internal SizeSettings(int? columns, int? rows, double? aspectRatio)

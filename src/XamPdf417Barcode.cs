@@ -64,7 +64,7 @@ namespace Infragistics.Controls.Barcodes
 			{
 				if (Pdf417Algorithm.IsRowInRange(newValue.Value) == false)
 				{
-					string message = string.Format(CultureInfoHelper.CultureToUse, SR.GetString("InvalidPropertyValue"), "Rows", 3.ToString(CultureInfoHelper.CultureToUse), 90.ToString(CultureInfoHelper.CultureToUse));
+					string message = string.Format(CultureInfoHelper.CultureToUse, SR.GetString("InvalidPropertyValue"), "Rows", Pdf417Algorithm.MinRows.ToString(CultureInfoHelper.CultureToUse), Pdf417Algorithm.MaxRows.ToString(CultureInfoHelper.CultureToUse));
 					this.ErrorMessage(new ArgumentException(message));
 					this.ClearBarcodeGrid();
 					return;
@@ -116,7 +116,7 @@ namespace Infragistics.Controls.Barcodes
 			{
 				if (Pdf417Algorithm.IsColumnInRange(newValue.Value) == false)
 				{
-					string message = string.Format(CultureInfoHelper.CultureToUse, SR.GetString("InvalidPropertyValue"), "Columns", 1.ToString(CultureInfoHelper.CultureToUse), 30.ToString(CultureInfoHelper.CultureToUse));
+					string message = string.Format(CultureInfoHelper.CultureToUse, SR.GetString("InvalidPropertyValue"), "Columns", Pdf417Algorithm.MinCols.ToString(CultureInfoHelper.CultureToUse), Pdf417Algorithm.MaxCols.ToString(CultureInfoHelper.CultureToUse));
 					this.ErrorMessage(new ArgumentException(message));
 					this.ClearBarcodeGrid();
 					return;
@@ -166,9 +166,9 @@ namespace Infragistics.Controls.Barcodes
 		{
 			if (newValue != XamPdf417Barcode.NullValue)
 			{
-				if (newValue < 0.001 || newValue > 1000)
+				if (newValue < Pdf417Algorithm.MinAspectRatio || newValue > Pdf417Algorithm.MaxAspectRatio)
 				{
-					string message = string.Format(CultureInfoHelper.CultureToUse, SR.GetString("InvalidPropertyValue"), "AspectRatio", 0.001.ToString(CultureInfoHelper.CultureToUse), 1000d.ToString(CultureInfoHelper.CultureToUse));
+					string message = string.Format(CultureInfoHelper.CultureToUse, SR.GetString("InvalidPropertyValue"), "AspectRatio", Pdf417Algorithm.MinAspectRatio.ToString(CultureInfoHelper.CultureToUse), Pdf417Algorithm.MaxAspectRatio.ToString(CultureInfoHelper.CultureToUse));
 					this.ErrorMessage(new ArgumentException(message));
 					this.ClearBarcodeGrid();
 					return;
@@ -342,7 +342,7 @@ namespace Infragistics.Controls.Barcodes
 					break;
 				case CompactionMode.Unspecified:
 				default:
-					maxCapacity = 5420;
+					maxCapacity = Pdf417Algorithm.AbsoluteMaxTextSize;
 					break;
 			}
 
@@ -607,7 +607,7 @@ namespace Infragistics.Controls.Barcodes
 				column = 2;
 
 				// start Symbol is 17 cell long and is always the word of 130728
-				this.EncodeChar(130728, 17, row + 2, column);
+				this.EncodeChar(Pdf417Algorithm.StartChar, 17, row + 2, column);
 
 				// move the pointer to the next column
 				column += 17;
@@ -634,7 +634,7 @@ namespace Infragistics.Controls.Barcodes
 				column += 17;
 
 				// stop symbol is 18 cells long and is always the word of 260649
-				this.EncodeChar(260649, 18, row + 2, column);
+				this.EncodeChar(Pdf417Algorithm.StopChar, 18, row + 2, column);
 			}
 		}
 
