@@ -2,7 +2,7 @@
  * Holds the Code 128 tables and small helpers used when building a symbol: a pattern for each
  * symbol value from 0 to 105 plus a stop pattern, marker chars for code-set starts, shifts and
  * switches inside an encoded string, a conversion from text chars to symbol values, and the
- * modulo-103 check value. ConvertToAscii and GenerateCheckDigit return small integers carried in
+ * modulo-103 check value. ConvertToSymbolValue and GenerateCheckDigit return small integers carried in
  * chars; for the usual printable input these can index Code128Chars directly. The tables are
  * static and filled once by the static constructor, and the base class helpers are inherited.
  */
@@ -14,7 +14,7 @@ namespace Infragistics.Controls.Barcodes
 	{
 		/// <summary>
 		/// Marker chars are placed inside an encoded string; StartA, StartB and StartC ('g', 'h',
-		/// 'i') are the values that ConvertToAscii switches on.
+		/// 'i') are the values that ConvertToSymbolValue switches on.
 		/// </summary>
 		internal const char Shift = 'b';
 
@@ -190,12 +190,11 @@ namespace Infragistics.Controls.Barcodes
 		/// StartB, StartC and any other codeSet all subtract 32, so 'a' becomes 65, and no codeSet
 		/// throws.
 		/// </summary>
-		internal static char ConvertToAscii(char s, char codeSet)
+		internal static char ConvertToSymbolValue(char s, char codeSet)
 		{
-			char _s = codeSet;
-			switch (_s)
+			switch (codeSet)
 			{
-				case 'g':
+				case StartA:
 					{
 						if (s < ' ')
 						{
@@ -204,8 +203,8 @@ namespace Infragistics.Controls.Barcodes
 						return (char)(s - 32);
 					}
 
-				case 'h':
-				case 'i':
+				case StartB:
+				case StartC:
 				default:
 					{
 						return (char)(s - 32);

@@ -59,7 +59,7 @@ namespace Infragistics.Controls.Barcodes
 				resultString += currentCode;
 
 				if (ucc)
-					resultString += (char)(Code128Algorithm.Fnc1Index);
+					resultString += Code128Algorithm.Fnc1Index;
 
 				ConvertDigitsForSetC(code, ref resultString, ref codeIndex, 2);
 			}
@@ -71,9 +71,9 @@ namespace Infragistics.Controls.Barcodes
 				resultString += currentCode;
 
 				if (ucc)
-					resultString += (char)(Code128Algorithm.Fnc1Index);
+					resultString += Code128Algorithm.Fnc1Index;
 
-				resultString += Code128Algorithm.ConvertToAscii(c, currentCode);
+				resultString += Code128Algorithm.ConvertToSymbolValue(c, currentCode);
 				codeIndex++;
 			}
 			else
@@ -82,10 +82,10 @@ namespace Infragistics.Controls.Barcodes
 				resultString += Code128Algorithm.StartB;
 
 				if (ucc || (c == Code128Algorithm.Fnc1))
-					resultString += (char)(Code128Algorithm.Fnc1Index);
+					resultString += Code128Algorithm.Fnc1Index;
 
 				if (c != Code128Algorithm.Fnc1)
-					resultString += Code128Algorithm.ConvertToAscii(c, currentCode);
+					resultString += Code128Algorithm.ConvertToSymbolValue(c, currentCode);
 				codeIndex++;
 			}
 
@@ -125,7 +125,7 @@ namespace Infragistics.Controls.Barcodes
 				}
 
 				int digitNum = 0;
-				int fieldLength = 0;
+				int aiLength = 0;
 				for (int l = 2; l < 5; l++)
 				{
 					if (code.Length < l)
@@ -137,22 +137,22 @@ namespace Infragistics.Controls.Barcodes
 						digitNum = Gs1Helper.AIs[ai];
 						if (digitNum != 0)
 						{
-							fieldLength = l;
+							aiLength = l;
 							break;
 						}
 					}
 				}
 
-				if (digitNum == 0 || fieldLength == 0)
+				if (digitNum == 0 || aiLength == 0)
 					break;
 
-				sb.Append('(').Append(code.Substring(0, fieldLength)).Append(')');
-				code = code.Substring(fieldLength);
+				sb.Append('(').Append(code.Substring(0, aiLength)).Append(')');
+				code = code.Substring(aiLength);
 
 				if (digitNum > 0)
 				{
-					// Fixed fieldLength. Add fixed length field.
-					digitNum -= fieldLength;
+					// Fixed length. Add fixed length field.
+					digitNum -= aiLength;
 					if (code.Length <= digitNum)
 					{
 						break;
@@ -162,7 +162,7 @@ namespace Infragistics.Controls.Barcodes
 				}
 				else
 				{
-					// Variable fieldLength. Find separator.
+					// Variable length. Find separator.
 					int separatorPos = code.IndexOf(Code128Algorithm.Fnc1);
 					if (separatorPos < 0)
 						break;
@@ -232,7 +232,7 @@ namespace Infragistics.Controls.Barcodes
 					res += Code128Algorithm.CodeACtoB; // Code B
 				}
 
-				res += Code128Algorithm.ConvertToAscii(c, currentCode);
+				res += Code128Algorithm.ConvertToSymbolValue(c, currentCode);
 			}
 		}
 
@@ -270,7 +270,7 @@ namespace Infragistics.Controls.Barcodes
 					res += Code128Algorithm.CodeBCtoA;
 				}
 
-				res += Code128Algorithm.ConvertToAscii(c, currentCode);
+				res += Code128Algorithm.ConvertToSymbolValue(c, currentCode);
 			}
 		}
 
@@ -308,7 +308,7 @@ namespace Infragistics.Controls.Barcodes
 					res += Code128Algorithm.CodeACtoB;
 				}
 
-				res += Code128Algorithm.ConvertToAscii(c, currentCode);
+				res += Code128Algorithm.ConvertToSymbolValue(c, currentCode);
 			}
 		}
 

@@ -17,15 +17,15 @@ namespace Infragistics.Controls.Barcodes
   {
     public static char GenerateCheckDigit(string code)
     {
-      int k = 3;
+      int weight = 3;
       int sum = 0;
       for (int i = code.Length - 1; i >= 0; i--)
       {
-        int j = (((int)code[i]) - ((int)'0'));
-        sum += k * j;
-        k ^= 0x2;
+        int digit = code[i] - '0';
+        sum += weight * digit;
+        weight ^= 0x2;
       }
-      return (char)((10 - (sum % 10)) % 10 + ((int)'0'));
+      return (char)((10 - (sum % 10)) % 10 + '0');
     }
 
     public static String VerifyI25Code(String codeText)

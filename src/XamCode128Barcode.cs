@@ -62,7 +62,7 @@ namespace Infragistics.Controls.Barcodes
                 }
             }
             //maximum length of Code128 barcode is 48 characters without FNC1
-            if (data.Length > 48)
+            if (data.Length > Code128Algorithm.MaxNumberEncodedChars)
             {
                 return false;
             }
@@ -146,8 +146,7 @@ namespace Infragistics.Controls.Barcodes
         /// <returns></returns>
         protected override string GetDesignTimeFakeData()
         {
-            Code128CodeType codeType = CodeType;
-            if (codeType == Code128CodeType.Ucc)
+            if (CodeType == Code128CodeType.Ucc)
             {
                 return "(01)12345678901234";
             }

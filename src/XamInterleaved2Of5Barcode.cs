@@ -87,10 +87,10 @@ namespace Infragistics.Controls.Barcodes
             for (int number = 0; number < loopTimes; number++)
             {
                 int col = this.BarcodeGrid.ColumnsDefinition.Count;
-                int digit = verifiedBarcodeData[number * 2] - 48;
-                int wideChar = verifiedBarcodeData[number * 2 + 1] - 48;
-                byte[] firstChars = Interleaved2Of5Algorithm.I25Chars[digit];
-                byte[] secondChars = Interleaved2Of5Algorithm.I25Chars[wideChar];
+                int firstDigit = verifiedBarcodeData[number * 2] - 48;
+                int secondDigit = verifiedBarcodeData[number * 2 + 1] - 48;
+                byte[] firstChars = Interleaved2Of5Algorithm.I25Chars[firstDigit];
+                byte[] secondChars = Interleaved2Of5Algorithm.I25Chars[secondDigit];
 
                 for (int i = 0; i < 5; i++)
                 {
@@ -101,8 +101,8 @@ namespace Infragistics.Controls.Barcodes
                     this.AddColumns(secondChars[i]);
                 }
 
-                this.TextBlock = this.AddText(digit.ToString((IFormatProvider)CultureInfoHelper.CultureToUse), col, 7, 1, 1);
-                this.AddText(wideChar.ToString((IFormatProvider)CultureInfoHelper.CultureToUse), col + 7, 7, 1, 1);
+                this.TextBlock = this.AddText(firstDigit.ToString(CultureInfoHelper.CultureToUse), col, Interleaved2Of5Algorithm.CharLength, 1, 1);
+                this.AddText(secondDigit.ToString(CultureInfoHelper.CultureToUse), col + Interleaved2Of5Algorithm.CharLength, Interleaved2Of5Algorithm.CharLength, 1, 1);
             }
 
             // The stop pattern
