@@ -140,65 +140,65 @@ namespace Infragistics.Controls.Barcodes
 			int[] val = new int[text_length];
 			int ii = 0;
 			// Stores the digits reversed, so val[0] is the least significant one.
-			for (int ___iter = text.Length - 1; ___iter >= 0; ___iter--)
+			for (int pos = text.Length - 1; pos >= 0; pos--)
 			{
-				val[ii++] = (int)(text[___iter] <= '9' ? (int)text[___iter] - 48 : (int)(10 + (text[___iter] - 65)));
+				val[ii++] = text[pos] <= '9' ? text[pos] - 48 : 10 + (text[pos] - 65);
 			}
 			// Allots from/to+1 output places per input digit; the +10 slack leaves room for the
 			// carry loops, which write past the place they normalise.
-			int num = text_length * (from / to + 1);
-			int[] one = new int[num + 10];
-			int[] result = new int[num + 10];
+			int places = text_length * (from / to + 1);
+			int[] one = new int[places + 10];
+			int[] result = new int[places + 10];
 			// 'one' holds from^i as base-'to' digits; it starts at 1 and is multiplied by 'from'
 			// after each input digit.
 			one[0] = 1;
-			// Example BaseConvert(16, "255", 10): val = [5,5,2], num = 3; adding 5*1 gives [5];
+			// Example BaseConvert(16, "255", 10): val = [5,5,2], places = 3; adding 5*1 gives [5];
 			// one becomes 10; adding 5*10 gives 55 = 3*16+7, so [7,3]; one becomes 100 = 6*16+4,
 			// so [4,6]; adding 2*[4,6] gives [15,15], printed as "FF".
 			for (int i = 0; i < text_length; i++)
 			{
-				for (int k = 0; k < num; k++)
+				for (int k = 0; k < places; k++)
 				{
 					result[k] = result[k] + one[k] * val[i];
-					int num2 = result[k];
+					int placeValue = result[k];
 					int j = k;
 					// Pushes any place of 'to' or more into the next one until the places are
 					// below 'to'; the do-while reduces the current place once even when it is
 					// already small.
 					do
 					{
-						int carry = num2 / to;
-						result[j] = num2 - carry * to;
+						int carry = placeValue / to;
+						result[j] = placeValue - carry * to;
 						j++;
 						result[j] = result[j] + carry;
-						num2 = result[j];
+						placeValue = result[j];
 					}
-					while (num2 >= to);
+					while (placeValue >= to);
 				}
-				for (int l = 0; l < num; l++)
+				for (int l = 0; l < places; l++)
 				{
 					one[l] = one[l] * from;
 				}
-				for (int l = 0; l < num; l++)
+				for (int l = 0; l < places; l++)
 				{
-					int num2 = one[l];
+					int placeValue = one[l];
 					int j = l;
 					do
 					{
-						int carry = num2 / to;
-						one[j] = num2 - carry * to;
+						int carry = placeValue / to;
+						one[j] = placeValue - carry * to;
 						j++;
 						one[j] = one[j] + carry;
-						num2 = one[j];
+						placeValue = one[j];
 					}
-					while (num2 >= to);
+					while (placeValue >= to);
 				}
 			}
 			StringBuilder item = new StringBuilder();
 			bool nonzero = false;
 			// Reads from the most significant place down and skips zeros until the first nonzero
 			// digit, which drops leading zeros.
-			for (int k = num; k >= 0; k--)
+			for (int k = places; k >= 0; k--)
 			{
 				if (result[k] != 0)
 				{

@@ -357,9 +357,8 @@ namespace Infragistics.Controls.Barcodes
             var width = GetWidth(module.Column, module.ColSpan);
             var height = GetHeight(module.Row, module.RowSpan);
             var rect = new Rect(left, top, width, height);
-            var rect1 = new RectangleGeometry { Rect = rect};
 
-            return rect1;
+            return new RectangleGeometry { Rect = rect};
         }
 
         private void ArrangeTextBlock(TextBlock text, Size finalSize, bool shouldHide, Module textPosition)
@@ -734,8 +733,8 @@ namespace Infragistics.Controls.Barcodes
 
         private double GetMaxWidthForColumns(double totalWidth)
         {
-            var watser = totalWidth % ColumnsDefinition.Count;
-            var modyfiedTotalWidth = totalWidth - watser;
+            var remainder = totalWidth % ColumnsDefinition.Count;
+            var modyfiedTotalWidth = totalWidth - remainder;
 
             return modyfiedTotalWidth;
         }
@@ -762,10 +761,10 @@ namespace Infragistics.Controls.Barcodes
 
                             currentWidth += column.Width.Value;
 
-                            var cho = System.Math.Round(width * currentWidth);
+                            var roundedWidth = System.Math.Round(width * currentWidth);
 
-                            calculatedWidth = cho - remainedWidth;
-                            remainedWidth = cho;
+                            calculatedWidth = roundedWidth - remainedWidth;
+                            remainedWidth = roundedWidth;
                             break;
 
                         default:

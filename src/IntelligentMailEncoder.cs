@@ -41,30 +41,30 @@ namespace Infragistics.Controls.Barcodes
 		static int[] ConvertCodewordsToCharacters(int[] codewords, string fcs)
 		{
 			int[] barCode = new int[10];
-			int i = 512;
+			int mask = 512;
 			int check = BarcodeAlgorithm.ConvertHexToIntValue(fcs);
 			int k = 0;
 			int y;
-			int len;
+			int character;
 			foreach (int codeword in codewords)
 			{
 				if (codeword <= 1286)
 				{
 					y = codeword;
-					len = IntelligentMailAlgorithm.Table5Of13[y];
+					character = IntelligentMailAlgorithm.Table5Of13[y];
 				}
 				else
 				{
 					y = codeword - 1287;
-					len = IntelligentMailAlgorithm.Table2Of13[y];
+					character = IntelligentMailAlgorithm.Table2Of13[y];
 				}
-				if ((check & i) > 0)
+				if ((check & mask) > 0)
 				{
-					len = (~len) & 8191;
+					character = (~character) & 8191;
 				}
-				barCode[k++] = len;
+				barCode[k++] = character;
 
-				i /= 2;
+				mask /= 2;
 			}
 			int lenBarCode = barCode.Length;
 			int[] returnBarCode = new int[lenBarCode];
@@ -190,8 +190,8 @@ namespace Infragistics.Controls.Barcodes
 			}
 
 			returnBarCode[9] = int.Parse(value, CultureInfoHelper.CultureToUse);
-			int fcs1 = BarcodeAlgorithm.ConvertHexToIntValue(fcs);
-			if (((fcs1 >> 10)) == 1)
+			int fcsValue = BarcodeAlgorithm.ConvertHexToIntValue(fcs);
+			if (((fcsValue >> 10)) == 1)
 			{
 				returnBarCode[9] = returnBarCode[9] + 659;
 			}

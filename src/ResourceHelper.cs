@@ -24,8 +24,7 @@ namespace Infragistics.Controls.Barcodes
 			if (prefix == null)
 				prefix = type.Namespace + ".Resources.";
 
-		    Stream str = assembly.GetManifestResourceStream(prefix + filename);
-		    return str;
+		    return assembly.GetManifestResourceStream(prefix + filename);
 		}
 
         /// <summary>
@@ -47,9 +46,7 @@ namespace Infragistics.Controls.Barcodes
                     while ((bytes_read = str.Read(buffer, 0, buffer.Length)) != 0)
                         ms.Write(buffer, 0, bytes_read);
 
-                    byte[] ret = ms.ToArray();
-
-                    return ret;
+                    return ms.ToArray();
                 }
             }
 		}

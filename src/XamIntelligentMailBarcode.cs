@@ -78,11 +78,11 @@ namespace Infragistics.Controls.Barcodes
             int domainLen = Data[5].Equals('9') ? 9 : 6;
             string addressData = Data.Substring(5, domainLen);
             string rightData = Data.Substring(5 + domainLen, 20 - (5 + domainLen));
-            string leftData = Data.Substring(20);
+            string routingCode = Data.Substring(20);
 
-            string tc = barcodeId + serviceType + addressData + rightData;
+            string trackingCode = barcodeId + serviceType + addressData + rightData;
 
-            string barcodeLetters = IntelligentMailEncoder.GetBarcodeLetters(leftData, tc);
+            string barcodeLetters = IntelligentMailEncoder.GetBarcodeLetters(routingCode, trackingCode);
 
             this.AddHorizontalQuietZone(this.LeftQuietZoneWidth);
             foreach (int v in barcodeLetters)

@@ -73,13 +73,13 @@ namespace Infragistics.Controls.Barcodes
         /// <exception cref="InvalidOperationException">The data are invalid.</exception>
         protected override void DrawBarcode()
         {
-            AddVerticalQuietZone(1);
+            AddVerticalQuietZone(RoyalMailAlgorithm.TopQuietZone);
             int startBarsRow = this.BarcodeGrid.RowsDefinition.Count;
             this.AddRow(3.423, GridUnitType.Star);
             this.AddRow(2.413, GridUnitType.Star);
             this.AddRow(3.423, GridUnitType.Star);
             this.AddRow(FontSize + 2 * XDimension, GridUnitType.Auto);
-            AddVerticalQuietZone(1);
+            AddVerticalQuietZone(RoyalMailAlgorithm.BottomQuietZone);
             AddHorizontalQuietZone(LeftQuietZoneWidth);
 
             this.AddMailCharBars(RoyalMailAlgorithm.RoyalMailChars['('], startBarsRow);
