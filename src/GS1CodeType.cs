@@ -9,7 +9,7 @@ namespace Infragistics.Controls.Barcodes
 	public enum GS1CodeType
 	{
 		/// <summary>
-		/// GS1 Database Omnidirectional type:<br/>
+		/// GS1 DataBar Omnidirectional type:<br/>
 		/// * 14-digit numeric data.<br/>
 		/// * Omnidirectional (readable from any angle).<br/>
 		/// * (01) AI - Global Trade Item Number (GTIN).<br/>
@@ -17,7 +17,7 @@ namespace Infragistics.Controls.Barcodes
 		Omnidirectional,
 
 		/// <summary>
-		/// GS1 Database Stacked Omnidirectional type:<br/>
+		/// GS1 DataBar Stacked Omnidirectional type:<br/>
 		/// * 14-digit numeric data.<br/>
 		/// * Omnidirectional (readable from any angle).<br/>
 		/// * Stacked barcode (in two rows).<br/>
